@@ -1,0 +1,15 @@
+public class BuyMoneyJoindTableRequest :  ActionBase{
+
+	public BuyMoneyJoindTableRequest(long _money)
+	{
+        command = 20;
+		action = 9;
+		// The amount is sent under key "money" with command 20 and action 9.
+		money = _money;
+	}
+	public long money
+	{
+		get;
+		set;
+	}
+}

@@ -1,0 +1,16 @@
+public class DiscardAction : ActionBase {
+	//Danh bai xeng, chan
+	public DiscardAction (byte[] _cards)
+	{
+		command = 20;
+		// This uses action 0 like DiscardPhomAction, but sends a "cards" array instead of one
+		// "card".
+		action = 0;
+		cards = _cards;
+	}
+
+	public byte[] cards {
+		get;
+		set;
+	}
+}

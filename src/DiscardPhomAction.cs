@@ -1,0 +1,17 @@
+public class DiscardPhomAction : ActionBase {
+    //Danh phom
+    public DiscardPhomAction(byte _card)
+    {
+        command = 20;
+        action = 0;
+        // This sends a single card byte under key "card". DiscardAction uses "cards" for the same
+        // action.
+        card = _card;
+    }
+
+    public byte card
+    {
+        get;
+        set;
+    }
+}

@@ -1,0 +1,26 @@
+using Commons;
+using UnityEngine;
+
+/// <summary>
+/// Applies Utility.ChangeFrontInObject when it wakes and has no other behaviour.
+/// </summary>
+public class FeebBackView : MonoBehaviour 
+{
+	#region BUILD_IN_FUNCTION
+	void Awake() 
+	{
+		Utility.ChangeFrontInObject(gameObject);
+	}
+
+	// Use this for initialization
+	void Start () 
+	{
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	#endregion //BUILD_IN_FUNCTION
+}

@@ -1,0 +1,33 @@
+using Sfs2X.Entities.Data;
+using Sfs2X;
+public class MasterCancelRequest : ActionBase
+{
+    
+    public MasterCancelRequest(byte _port)
+    {
+        command = 20;
+        action= 4;
+        // Only the pot is sent, under key "pot". This constructor fixes action 4, while the other
+        // one accepts any action.
+        this.pot = _port;
+    }
+    /// <summary>
+    /// Properties sent to server.
+    /// specific for xoc dia where player send cancel pot bedding window
+    /// </summary>
+    /// <param name="_port">Port betting</param>
+    /// <param name="_action">default is CANCEL_PORT_REQUEST</param>
+    public MasterCancelRequest(byte _port, byte _action)
+    {
+        command = 20;
+        action = _action;
+        this.pot = _port;
+    }
+
+    public byte pot
+    {
+        get;
+        set;
+    }
+    
+}

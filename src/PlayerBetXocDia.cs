@@ -1,0 +1,31 @@
+using Sfs2X.Entities.Data;
+using Sfs2X;
+public class PlayerBetXocDia :ActionBase {
+
+    public PlayerBetXocDia(long _money ,byte _port)
+    {
+        command = 20;
+        action = 1;
+        // The user name is copied from GameManager at construction and sent together with money
+        // and pot.
+        userName=Singleton<GameManager>.Instance.userInfo.username;
+        money = _money;
+        this.pot = _port;
+    }
+
+    public string userName
+    {
+        get;
+        set;
+    }
+    public long money
+    {
+        get;
+        set;
+    }
+    public byte pot
+    {
+        get;
+        set;
+    }
+}

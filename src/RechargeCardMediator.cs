@@ -1,0 +1,48 @@
+using System.Collections;
+using System.Collections.Generic;
+using MVC.entrance.gate;
+
+public class RechargeCardMediator: ViewMediator
+{
+
+	public RechargeCardMediator(RechargeCardView view, uint id = 18u) : base(id,view)
+    {
+
+    }
+    /// <summary>
+    /// 191 and 183 both reach SetCardType, which appends items, so each delivery adds another set.
+    /// </summary>
+    public override IList<uint> listReferNotification()
+    {
+		return new List<uint> () {
+			191u,
+			189u,
+			183u
+		};
+    }
+
+    public override void handleNotification(MVC.interfaces.INotification notification)
+    {
+		// Notifications are ignored once the view is gone or is not a RechargeCardView.
+		RechargeCardView rechargeCardView = _viewComponent as RechargeCardView;
+        if (rechargeCardView != null)
+        {
+            switch (notification.notifyId)
+            {
+				case 191u:
+                    rechargeCardView.SetCardType((System.Collections.IDictionary)notification.body);
+					break;
+				case 189u:
+					rechargeCardView.OnSelectCardType((RechargeCardItem)notification.body);
+					break;
+				
+                case 183u:
+                    rechargeCardView.SetCardType((System.Collections.IDictionary)notification.body);
+                        break;
+				
+                default:
+                    break;
+            }
+        }
+    }
+}

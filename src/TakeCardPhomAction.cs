@@ -1,0 +1,8 @@
+public class TakeCardPhomAction : ActionBase {
+	public TakeCardPhomAction() {
+		// There is no payload; only command 20 and action 1 are sent.
+		command = 20;
+		action = 1;
+	}
+
+}

@@ -1,0 +1,62 @@
+using Sfs2X.Entities.Data;
+using Sfs2X.Util;
+
+public class TestModeRequest : RequestBase {
+
+	/// <summary>
+	/// This is not an ActionBase, so command and action are declared here to produce the same keys.
+	/// hand must not be null, and an empty array sends an empty "handsOrdered".
+	/// </summary>
+	public TestModeRequest(HandOrderCard[] hand){
+		command = 20;
+		action = 2;
+
+		// Each hand becomes an object holding "userName" and "cards". HandOrderCard itself is
+		// never serialized by reflection.
+		SFSArray arrObject = new SFSArray ();
+		foreach (HandOrderCard o in hand) {
+			SFSObject dataObject = new SFSObject ();
+			dataObject.PutUtfString ("userName", o.username);
+			dataObject.PutUtfString ("cards", o.cards);
+			arrObject.AddSFSObject (dataObject);
+		}
+		handsOrdered = arrObject;
+	}
+
+	public byte command {
+		get;
+		set;
+	}
+
+	public byte action {
+		get;
+		set;
+	}
+
+	public SFSArray handsOrdered {
+		get;
+		set;
+	}
+}
+
+public class HandOrderCard
+{
+	public HandOrderCard(){}
+	/// <summary>
+	/// username
+	/// </summary>
+	/// <value>The username.</value>
+	public string username{
+		get;
+		set;
+	}
+
+	/// <summary>
+	/// card's file order. Sample: "0000111122223"
+	/// </summary>
+	/// <value>The cards.</value>
+	public string cards{
+		get;
+		set;
+	}
+}

@@ -1,0 +1,9 @@
+public class UPhomAction : ActionBase{
+	public UPhomAction(){
+		// This carries nothing but command 20 and action 8.
+		command = 20;
+		action = 8;
+	}
+
+
+}
