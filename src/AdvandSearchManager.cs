@@ -1,5 +1,4 @@
 using UnityEngine;
-using MVC.global.manager;
 using MVC.entrance.gate;
 using MVC.interfaces;
 using Sfs2X.Requests;

@@ -80,7 +80,7 @@ public class ChatView : MonoBehaviour
     {
         if (input_chat.text != string.Empty)
         {
-            Gate.instance.sendNotification(ChatMediator.SEND_CHAT, input_chat.text);
+            Gate.instance.sendNotification(ChatMediator.CHAT_NOTIFICATION_SEND, input_chat.text);
 
             // check_template reaches template_chats.Length only when the text matches none of the
             // phrases.

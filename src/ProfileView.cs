@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Utility;
-using MVC.utils;
 using System.Collections.Generic;
 
 /// <summary>

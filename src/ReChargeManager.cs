@@ -2,12 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections;
 using System;
-using I2.Loc;
 using MVC.entrance.gate;
 using MVC.interfaces;
-using MVC.service.ws;
 using System.Collections.Generic;
-using PathologicalGames;
 using Newtonsoft.Json;
 
 
@@ -33,7 +30,8 @@ public class RechargeManager: ManagerSingleton<RechargeManager>{
 	}
 
 	public void Init(){
-	 
+		AndroidInAppPurchaseManager.ActionProductPurchased += OnAndroidBillingFinish;
+		IOSInAppPurchaseManager.OnTransactionComplete += OnIOSTransactionFinish;
 	}
 
 	public void ReHandleOnPurchaseWinPhoneFinished(WP8PurchseResponce responce)

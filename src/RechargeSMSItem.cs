@@ -1,5 +1,4 @@
 using UnityEngine;
-using PathologicalGames;
 using MVC.entrance.gate;
 using MVC.interfaces;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using MVC.entrance.gate;
 using System.Collections.Generic;
 using System.Collections;
 using MVC.interfaces;
-using MVC.service.ws;
 using UnityEngine.UI;
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using MVC.entrance.gate;
 using MVC.interfaces;
-using MVC.service.ws;
-using PathologicalGames;
 using UnityEngine.UI;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Sfs2X.Entities.Data;
-using Utility;
 using Sfs2X.Util;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Commons;
 using System.Collections.Generic;
 using MVC.entrance.gate;
 using MVC.interfaces;

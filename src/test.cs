@@ -9,8 +9,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections;
-using TigerForge;
-using TigerForge.Components;
 using UnityEngine.UI;
 using System.Timers;
 using Fields;

@@ -122,6 +122,7 @@ namespace Sfs2X
             while (queue.TryDequeue(out item))
             {
                 BaseEvent evt = item as BaseEvent ?? Read((JObject)item);
+                if (evt == null) continue;
                 if (evt.Type == SFSEvent.CONNECTION_LOST)
                 {
                     MySelf = null;
@@ -129,7 +130,7 @@ namespace Sfs2X
                     rooms.Clear();
                 }
                 List<EventListenerDelegate> ls;
-                if (evt != null && listeners.TryGetValue(evt.Type, out ls))
+                if (listeners.TryGetValue(evt.Type, out ls))
                     foreach (EventListenerDelegate listener in ls.ToArray()) listener(evt);
             }
         }
@@ -137,7 +138,7 @@ namespace Sfs2X
         BaseEvent Read(JObject m)
         {
             Room room;
-            rooms.TryGetValue(m["room"] is JValue ? (int)m["room"] : -1, out room);
+            rooms.TryGetValue(m["room"]?.Type == JTokenType.Integer ? (int)m["room"] : -1, out room);
             switch ((string)m["t"])
             {
                 case "login":

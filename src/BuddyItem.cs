@@ -1,0 +1,53 @@
+using MVC.entrance.gate;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One row of BuddyView: a friend (type 1) or a friend request (type 0) with name, level, exp and
+/// avatar. A tap on a request accepts it (a friend request back) and takes the row away.
+/// </summary>
+public class BuddyItem : MonoBehaviour
+{
+    public Text txtName;
+    public Text txtLevel;
+    public Text txtExp;
+    public RawImage imgAvatar;
+
+    public int type;
+    public int index;
+    public string username;
+    public BuddyView view;
+
+    void Awake()
+    {
+        Utility.ChangeFrontInObject(gameObject);
+    }
+
+    void Start()
+    {
+        GetComponent<Button>().onClick.AddListener(() =>
+        {
+            if (type == 0)
+            {
+                Gate.instance.sendNotification(BuddyMediator.ADD_FRIEND, username);
+                view.listRequestFriend.Remove(username);
+                Destroy(gameObject);
+            }
+        });
+    }
+
+    public void SetData(BuddyModel model)
+    {
+        username = model.username;
+        txtName.text = model.username;
+        txtLevel.text = model.level;
+        txtExp.text = Utility.Convert.Chip(model.exp);
+        ServerWeb.GetImageFromUrl(model.avatar, null, (Texture texture) =>
+        {
+            if (texture != null && !imgAvatar.IsDestroyed())
+            {
+                imgAvatar.texture = texture;
+            }
+        });
+    }
+}

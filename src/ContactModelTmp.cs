@@ -1,0 +1,1 @@
+public class ContactModel { public string address, email, mobile; }

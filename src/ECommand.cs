@@ -1,0 +1,7 @@
+/// <summary>
+/// Realtime request commands.
+/// </summary>
+public class ECommand
+{
+    public const byte BOARD = 20;
+}

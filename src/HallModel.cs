@@ -1,0 +1,10 @@
+/// <summary>
+/// A hall reply: command 1 carries rooms, features and contact; command 18 carries games.
+/// </summary>
+public class HallModel
+{
+    public byte command { get; set; }
+    public HallRoomModel[] rooms { get; set; }
+    public HallRoomModel[] games { get; set; }
+    public string features { get; set; }
+}
