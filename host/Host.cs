@@ -18,9 +18,6 @@ public static class Host
 {
     public const float FrameTime = 1f / 30;
 
-    /// <summary>The addresses ("host:port") the IPSetting object gets when the Login scene is built.</summary>
-    public static string ApiAddress = "127.0.0.1:8080", ServerAddress = "127.0.0.1:9933";
-
     static readonly Stopwatch clock = Stopwatch.StartNew();
     static double lastFrame;
 
@@ -28,14 +25,21 @@ public static class Host
     public static void Setup(string apiAddress, string serverAddress, string prefsFile, int width = 960, int height = 640)
     {
         Player.Reset();
-        ApiAddress = apiAddress;
-        ServerAddress = serverAddress;
+        IPSetting.Instance.api = Address(apiAddress);
+        IPSetting.Instance.server = Address(serverAddress);
         PlayerPrefs.FilePath = prefsFile;
         Screen.width = width;
         Screen.height = height;
         Scenes.Register();
         Prefabs.Register();
         lastFrame = clock.Elapsed.TotalSeconds;
+    }
+
+    /// <summary>"host:port" as the game's server address.</summary>
+    public static ApiServerModel Address(string hostPort)
+    {
+        int colon = hostPort.LastIndexOf(':');
+        return new ApiServerModel { host = hostPort.Substring(0, colon), port = hostPort.Substring(colon + 1) };
     }
 
     /// <summary>Loads a scene (the game starts at "Login") and runs two frames, so its objects have started.</summary>

@@ -29,6 +29,8 @@ public static class Prefabs
         Window("ui_MiniGame_TaiXiu", TaiXiu);
         Window("ui_top_taixiu", TopTaiXiu);
         Window("ui_history_taixiu", HistoryTaiXiu);
+        Window(UIManager.UI_DIALOG, Dialog);
+        Window(UIManager.UI_LOADING, Waiting);
         foreach (var name in new[] { "ui_setting", "ui_forget_pass", "ui_invite_friend" })
             Resources.Register(name, () => Placeholder(name));
     }
@@ -64,6 +66,11 @@ public static class Prefabs
         Build.Click(Build.Ui<Button>("btnClose", go.transform), () => UIManager.Instance.closeWindow(name, true));
         return go;
     }
+
+    static Component Dialog() => Build.View<DialogView>(UIManager.UI_DIALOG);
+
+    /// <summary>The waiting indicator: a spinner and a text.</summary>
+    static Component Waiting() => Build.View<Loading>(UIManager.UI_LOADING);
 
     static Component Event()
     {
@@ -238,7 +245,6 @@ public static class Prefabs
             resize.heightSize = 60;
             if (i != 1) v.lstPanel[i].SetActive(false);
         }
-        Build.Label(v.lstButton[0]).text = "Tốp đại gia";
         v.itemPrefab = Build.Template<TopItem>("TopItem");
         return v;
     }

@@ -21,19 +21,9 @@ public static class Scenes
     public static void Framework()
     {
         if (Object.FindObjectOfType<GameManager>() != null) return;
-        var ip = Build.View<IPSetting>("IPSetting");
-        ip.api = Address(Host.ApiAddress);
-        ip.server = Address(Host.ServerAddress);
-        ip.gameObject.SetActive(true);
         Build.Obj("GameManager", null, typeof(GameManager));
         Build.Obj("NetworkEngine", null, typeof(NetworkEngine));
         Build.Obj("UIManager", null, typeof(UIManager));
-    }
-
-    static ApiServerModel Address(string hostPort)
-    {
-        int colon = hostPort.LastIndexOf(':');
-        return new ApiServerModel { host = hostPort.Substring(0, colon), port = hostPort.Substring(colon + 1) };
     }
 
     public static void Login()

@@ -7,4 +7,5 @@ public class HallModel
     public HallRoomModel[] rooms { get; set; }
     public HallRoomModel[] games { get; set; }
     public string features { get; set; }
+    public ContactModel contact { get; set; }
 }

@@ -36,13 +36,7 @@ public class HallRoom : ManagerSingleton<HallRoom>, IRoom
                     HallModel hall = SFSDataModelFactory.CreateDataModel<HallModel>(data);
                     game.hallRooms.Clear();
                     game.hallRooms.AddRange(hall.rooms);
-                    ISFSObject contact = data.GetSFSObject("contact");
-                    game.contact = new ContactModel()
-                    {
-                        address = contact.GetUtfString("address"),
-                        email = contact.GetUtfString("email"),
-                        mobile = contact.GetUtfString("mobile")
-                    };
+                    game.contact = hall.contact;
                     bool changed = !string.IsNullOrEmpty(hall.features) && !hall.features.Equals(game.lstEF);
                     if (changed)
                     {

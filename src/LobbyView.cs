@@ -60,6 +60,9 @@ public class LobbyView : MonoBehaviour, IRoom
         panelRoom.SetActive(false);
         panelRooms.SetActive(true);
         GetLobbyData();
+        // The lobby's own timeout replaces the indicator's: with no answer in 10 s, Loading sends
+        // CHOOSE_MONEY_TABLE_RELOAD_PAGE and the data is asked again.
+        Singleton<Loading>.Instance.StopAllCoroutines();
         Singleton<Loading>.Instance.CloseLoadingChonBan();
     }
 
@@ -82,6 +85,7 @@ public class LobbyView : MonoBehaviour, IRoom
     /// <summary>Asks for the chosen game's bets, player counts and rooms.</summary>
     public void GetLobbyData()
     {
+        UIManager.Instance.showWaitting();
         NetworkEngine.SendExtentionRequest(new CommandRequest(REQ_LOBBY_DATA, Singleton<GameManager>.Instance.hallScenceSelect.gameId));
     }
 
@@ -171,7 +175,10 @@ public class LobbyView : MonoBehaviour, IRoom
             {
                 case REQ_LOBBY_DATA:
                     UIManager.Instance.closeWaitting();
-                    ShowLobbyData(model);
+                    if (model.bets == null)
+                        UIManager.Instance.ShowMessage(model.msg);
+                    else
+                        ShowLobbyData(model);
                     break;
                 case REQ_USER_LOBBY:
                     ManagerSingleton<InviteManager>.Instance.SetData(model.users);

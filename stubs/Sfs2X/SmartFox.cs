@@ -43,13 +43,6 @@ namespace Sfs2X
             listeners[type].Add(listener);
         }
 
-        public void RemoveEventListener(string type, EventListenerDelegate listener)
-        {
-            if (listeners.ContainsKey(type)) listeners[type].Remove(listener);
-        }
-
-        public void RemoveAllEventListeners() { listeners.Clear(); }
-
         public void EnableLagMonitor(bool enabled) { }
 
         /// <summary>Ignored while connecting or connected. Raises CONNECTION with success true or false.</summary>
@@ -168,7 +161,7 @@ namespace Sfs2X
                         else if (MySelf != null && user.Id == MySelf.Id)
                         {
                             rooms.Remove(room.Id);
-                            if (LastJoinedRoom == room) LastJoinedRoom = null;
+                            if (LastJoinedRoom == room) LastJoinedRoom = rooms.Values.LastOrDefault();
                         }
                     }
                     return Ev(enter ? SFSEvent.USER_ENTER_ROOM : SFSEvent.USER_EXIT_ROOM, "user", user, "room", room);

@@ -6,6 +6,5 @@ namespace Sfs2X.Util
     {
         public ByteArray(byte[] bytes) { Bytes = bytes; }
         public byte[] Bytes { get; private set; }
-        public int Length { get { return Bytes.Length; } }
     }
 }

@@ -1,1 +1,0 @@
-public class ContactModel { public string address, email, mobile; }
