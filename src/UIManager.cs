@@ -13,6 +13,7 @@ public class UIManager : Singleton<UIManager>
     public const string UI_LOADING = "ui_loading";
 
     private Dictionary<string, GameObject> windows = new Dictionary<string, GameObject>();
+    private GameObject loadingWindow;
     private Loading loading;
 
     void Awake()
@@ -78,18 +79,20 @@ public class UIManager : Singleton<UIManager>
     }
 
     /// <summary>
-    /// Shows the waiting indicator; after 10 s without closeWaitting, Loading calls the callback
-    /// or shows the no-reply message.
+    /// Shows the waiting indicator (ui_loading, whose Loading sits on a child, as
+    /// Loading.CloseLoadingChonBan hides its parent); after 10 s without closeWaitting, Loading
+    /// calls the callback or shows the no-reply message.
     /// </summary>
     public void showWaitting(string text = "", Action callback = null)
     {
-        if (loading == null)
+        if (loadingWindow == null)
         {
-            GameObject obj = Instantiate(Resources.Load<GameObject>(UI_LOADING));
-            obj.name = UI_LOADING;
-            DontDestroyOnLoad(obj);
-            loading = obj.GetComponent<Loading>();
+            loadingWindow = Instantiate(Resources.Load<GameObject>(UI_LOADING));
+            loadingWindow.name = UI_LOADING;
+            DontDestroyOnLoad(loadingWindow);
+            loading = loadingWindow.GetComponentInChildren<Loading>(true);
         }
+        loadingWindow.SetActive(true);
         loading.gameObject.SetActive(true);
         loading.Show(text, callback);
     }
@@ -99,9 +102,9 @@ public class UIManager : Singleton<UIManager>
     /// </summary>
     public void closeWaitting()
     {
-        if (loading != null)
+        if (loadingWindow != null)
         {
-            loading.gameObject.SetActive(false);
+            loadingWindow.SetActive(false);
         }
     }
 }

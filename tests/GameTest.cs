@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The game keeps its state in statics (singletons, the Gate, PlayerPrefs): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A job test: the stand-in servers in-process on free ports, the game through the host's scenes,
+/// prefabs, frame loop and typed commands, as a player runs it.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly GameServer Server;
+    protected readonly string Prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+
+    protected GameTest()
+    {
+        Server = GameServer.Start(GameServer.DefaultData, 0, 0);
+        Setup();
+    }
+
+    protected void Setup()
+    {
+        Host.Setup("127.0.0.1:" + Server.HttpPort, "127.0.0.1:" + Server.TcpPort, Prefs);
+    }
+
+    public void Dispose()
+    {
+        Player.Reset();
+        Server.Stop();
+        File.Delete(Prefs);
+    }
+
+    /// <summary>Runs frames until the condition holds; false after the given seconds.</summary>
+    protected static bool Until(Func<bool> done, double seconds = 10)
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (!done())
+        {
+            if (DateTime.Now > end) return false;
+            Host.Frame();
+        }
+        return true;
+    }
+
+    /// <summary>Typed commands; each must find its object.</summary>
+    protected static void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+        {
+            string output = Host.Run(command);
+            Assert.False(output.StartsWith("no active object") || output.StartsWith("error"), command + ": " + output);
+        }
+    }
+
+    protected static string Show(string path = "") => Host.Show(path);
+
+    /// <summary>Waits until the screen under the path shows the text.</summary>
+    protected static void Shows(string text, string path = "", double seconds = 10)
+    {
+        Assert.True(Until(() => Show(path).Contains(text), seconds), "no \"" + text + "\" in:\n" + Show(path));
+    }
+}
