@@ -98,7 +98,8 @@ public static class Build
     /// <summary>
     /// Gives each empty public (or [SerializeField]) field of an engine type an object of its type,
     /// named after the field and parented under the component's object. Arrays and lists get one
-    /// element unless counts names another number. Sprite fields get a sprite named after the field.
+    /// element unless counts names another number; a count of 0 leaves a plain field empty (an item
+    /// template that the caller sets). Sprite fields get a sprite named after the field.
     /// Fields of the game's own component types are left to the caller.
     /// </summary>
     public static void Fields(Component owner, params (string field, int count)[] counts)
@@ -127,7 +128,7 @@ public static class Build
                     for (int i = 0; i < count; i++) list.Add(Make(ft.GetGenericArguments()[0], f.Name + "[" + i + "]", parent));
                     f.SetValue(owner, list);
                 }
-                else if (Buildable(ft) && IsNull(value))
+                else if (Buildable(ft) && IsNull(value) && count > 0)
                 {
                     f.SetValue(owner, Make(ft, f.Name, parent));
                 }

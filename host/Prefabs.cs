@@ -23,6 +23,7 @@ public static class Prefabs
         Window("ui_recharge_inapp", RechargeInApp);
         Window("ui_top", Top);
         Window("ui_profile", Profile);
+        Window("ui_server_list", ServerList);
         Window("ui_search_room", () => Build.View<AdvanceSearchView>("ui_search_room"));
         Window(UIName.UI_CREATE_ROOM, CreateRoom);
         Window(InviteView.UI_INVITE, Invite);
@@ -47,13 +48,13 @@ public static class Prefabs
     }
 
     /// <summary>An item template: a Button (with its Image) carrying T, T's fields built; setup sets the rest.</summary>
-    public static GameObject Item<T>(string name, Action<T> setup = null) where T : Component
+    public static GameObject Item<T>(string name, Action<T> setup = null, params (string field, int count)[] counts) where T : Component
     {
         return Build.Asset(() =>
         {
             var go = Build.Obj(name, null, typeof(Image), typeof(Button));
             var item = go.AddComponent<T>();
-            Build.Fields(item);
+            Build.Fields(item, counts);
             setup?.Invoke(item);
             return go;
         });
@@ -74,7 +75,7 @@ public static class Prefabs
 
     static Component Event()
     {
-        var v = Build.View<EventView>("ui_event");
+        var v = Build.View<EventView>("ui_event", null, ("eventItemPrefab", 0));
         Build.Under(v.ui_list_event, v.content, v.loading);
         var detail = Build.Ui<ScrollRect>("NoiDungEvent", v.ui_content_event.transform);
         Build.Under(v.ui_content_event, v.txtSubjectEvent);
@@ -90,7 +91,7 @@ public static class Prefabs
 
     static Component Help()
     {
-        var v = Build.View<HelpView>("ui_help");
+        var v = Build.View<HelpView>("ui_help", null, ("helpItemPrefab", 0));
         Build.Under(v.btnShowHelp, v.imgDuocChon);
         Build.Under(v.uiHelp, v.uiListHelp, v.loading);
         v.uiContentHelp.AddComponent<ScrollRect>();
@@ -107,7 +108,7 @@ public static class Prefabs
 
     static Component Mail()
     {
-        var v = Build.View<MessageView>("ui_mail", null, ("ui", 3));
+        var v = Build.View<MessageView>("ui_mail", null, ("ui", 3), ("messageItemPrefab", 0));
         Build.Click(v.panelThuDen, null, "Thư đến");
         Build.Click(v.panelThuDi, null, "Thư đi");
         Build.Click(v.panelGuiThu, null, "Gửi thư");
@@ -130,7 +131,7 @@ public static class Prefabs
 
     static Component Buddy()
     {
-        var v = Build.View<BuddyView>("ui_buddy");
+        var v = Build.View<BuddyView>("ui_buddy", null, ("buddyItem", 0));
         Build.Obj("Text", v.btnDuocChon.transform, typeof(Text));
         Build.Under(v.btnGetAllFriend, v.btnDuocChon);
         Build.Under(v.uiListFriend, v.gvFriend);
@@ -145,7 +146,7 @@ public static class Prefabs
 
     static Component Exchange()
     {
-        var v = Build.View<GiftView>("ui_exchange", null, ("ui", 3));
+        var v = Build.View<GiftView>("ui_exchange", null, ("ui", 3), ("giftItemPrefab", 0), ("itemExchangePrefab", 0), ("itemHistoryPrefab", 0));
         Build.Click(v.btnTheCao, null, "Thẻ cào");
         Build.Click(v.btnVatPham, null, "Vật phẩm");
         Build.Obj("Text", v.currentButton.transform, typeof(Text));
@@ -161,7 +162,7 @@ public static class Prefabs
             Build.Under(it.uiMenhGia, it.parent);
             it.uiMenhGia.SetActive(false);
             it.itemPrefab = Item<AmountMobileCardItem>("AmountItem");
-        });
+        }, ("itemPrefab", 0));
         v.itemExchangePrefab = Item<HallItem>("GiftItemExchange");
         v.itemHistoryPrefab = Build.Template<HistoryItem>("HistoryItem");
         return v;
@@ -202,7 +203,7 @@ public static class Prefabs
 
     static Component RechargeCard()
     {
-        var v = Build.View<RechargeCardView>("ui_recharge_card");
+        var v = Build.View<RechargeCardView>("ui_recharge_card", null, ("cardObject", 0));
         Build.Under(Build.Obj("serial", v.transform), v.txtSerial);
         v.grid.AddComponent<GridLayoutGroup>();
         v.cardObject = Item<RechargeCardItem>("CardItem", it => Build.Under(it.img, it.txtTitle));
@@ -211,7 +212,7 @@ public static class Prefabs
 
     static Component RechargeSms()
     {
-        var v = Build.View<RechargeSMSView>("ui_recharge_sms");
+        var v = Build.View<RechargeSMSView>("ui_recharge_sms", null, ("smsItem", 0), ("mobileTypeItem", 0));
         Build.Under(v.dialog, v.mobileTypeH1, v.mobileTypeH2);
         v.dialog.SetActive(false);
         v.txtCuPhap.gameObject.SetActive(false);
@@ -222,14 +223,14 @@ public static class Prefabs
 
     static Component RechargeInApp()
     {
-        var v = Build.View<RechargeIAPView>("ui_recharge_inapp");
+        var v = Build.View<RechargeIAPView>("ui_recharge_inapp", null, ("iapItem", 0));
         v.iapItem = Item<RechargeIAPItem>("IapItem");
         return v;
     }
 
     static Component Top()
     {
-        var v = Build.View<TopView>("ui_top", null, ("lstButton", 3), ("lstPanel", 3), ("lstGrid", 3));
+        var v = Build.View<TopView>("ui_top", null, ("lstButton", 3), ("lstPanel", 3), ("lstGrid", 3), ("itemPrefab", 0));
         for (int i = 0; i < 3; i++)
         {
             int tab = i;
@@ -251,12 +252,19 @@ public static class Prefabs
 
     static Component Profile()
     {
-        var v = Build.View<ProfileView>("ui_profile", null, ("btnTab", 2), ("tabs", 2));
+        var v = Build.View<ProfileView>("ui_profile", null, ("btnTab", 2), ("tabs", 2), ("avatarItem", 0));
         Build.Under(Build.Obj("avatarMask", v.transform, typeof(Mask)), v.avatar);
         Build.Under(v.tabs[0], v.txtMoney, v.txtExp, v.txtLevel, v.txtEmail, v.txtPhone, v.txtVip, v.txtCuPhap, v.btnSendMail, v.btnSendSMS);
         Build.Under(v.tabs[1], v.gridAvatar, v.btnPickImageFromAlbum, v.btnPickImgFromCamera);
         v.gridAvatar.AddComponent<GridLayoutGroup>();
         v.avatarItem = Item<AvatarItem>("AvatarItem", it => it.imgSelect.SetActive(false));
+        return v;
+    }
+
+    static Component ServerList()
+    {
+        var v = Build.View<ServerGameView>("ui_server_list", null, ("serverItemPrefab", 0));
+        v.serverItemPrefab = Item<ServerGameItem>("ServerItem", it => it.imgSelected.gameObject.SetActive(false));
         return v;
     }
 
@@ -273,7 +281,7 @@ public static class Prefabs
 
     static Component Invite()
     {
-        var v = Build.View<InviteView>(InviteView.UI_INVITE);
+        var v = Build.View<InviteView>(InviteView.UI_INVITE, null, ("itemPrefab", 0));
         v.itemPrefab = Item<InviteItem>("InviteItem", it =>
         {
             it.GetComponent<Image>().enabled = false;
@@ -316,14 +324,14 @@ public static class Prefabs
 
     static Component TopTaiXiu()
     {
-        var v = Build.View<TopTaiXiuView>("ui_top_taixiu");
+        var v = Build.View<TopTaiXiuView>("ui_top_taixiu", null, ("itemPrefab", 0));
         v.itemPrefab = Build.Template<TopItem>("TopItem");
         return v;
     }
 
     static Component HistoryTaiXiu()
     {
-        var v = Build.View<HistoryTaiXiuView>("ui_history_taixiu");
+        var v = Build.View<HistoryTaiXiuView>("ui_history_taixiu", null, ("itemPrefab", 0));
         v.itemPrefab = Build.Asset(() =>
         {
             var row = Build.Obj("Item");

@@ -49,7 +49,7 @@ public static class Scenes
     public static void Hall()
     {
         Framework();
-        var v = Build.View<HallView>("HallView");
+        var v = Build.View<HallView>("HallView", null, ("hallItem", 0), ("btnChonMiniGame", 0));
         // Each menu button sits in its own slot, which HallView shows or hides by the feature codes.
         foreach (var b in new[] { v.btnRecharge, v.btnMail, v.btnEvent, v.btnBonus, v.btnRank, v.btnExchange, v.btnBuddy })
             Build.Under(Build.Obj("slot_" + b.name, v.transform), b);
@@ -116,7 +116,7 @@ public static class Scenes
     public static void Lobby()
     {
         Framework();
-        var v = Build.View<LobbyView>("LobbyView");
+        var v = Build.View<LobbyView>("LobbyView", null, ("roomItem", 0));
         Build.Under(v.panelRooms, v.gridRooms, v.btnCreate, v.btnSearch, v.btnQuickPlay);
         Build.Under(v.panelRoom, v.txtRoomName, v.btnChat, v.btnInvite, v.btnLeave);
         v.roomItem = Build.Asset(() =>

@@ -45,10 +45,13 @@ public class MiniGameTaiXiuManager : GamePlayBase<MiniGameTaiXiuManager>
         {
             case ACTION_BETTING_VALUE:
                 // Sent when the server has joined the player to the Tai Xiu room: the window opens
-                // here, hidden until the mini-game button shows it.
+                // here, hidden until the mini-game button shows it, and builds its chips once (the
+                // hall may ask to open Tai Xiu twice).
                 if (GameObject.Find(UI_TAI_XIU) == null)
+                {
                     UIManager.Instance.openWindow(UI_TAI_XIU);
-                Gate.instance.sendNotification(MiniGameTaiXiuMediator.BETTING_VALUE, SFSDataModelFactory.CreateDataModel<BettingValue>(response));
+                    Gate.instance.sendNotification(MiniGameTaiXiuMediator.BETTING_VALUE, SFSDataModelFactory.CreateDataModel<BettingValue>(response));
+                }
                 break;
             case ACTION_STATE:
                 GameStateModel state = SFSDataModelFactory.CreateDataModel<GameStateModel>(response);

@@ -45,10 +45,12 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
+        /// <summary>The first object or component of type T on an active scene object.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in Player.Live())
             {
+                if (!go.activeInHierarchy) continue;
                 if (go is T g) return g;
                 foreach (Component c in go.components)
                     if (c is T t) return t;
