@@ -70,8 +70,14 @@ public static class Prefabs
 
     static Component Dialog() => Build.View<DialogView>(UIManager.UI_DIALOG);
 
-    /// <summary>The waiting indicator: a spinner and a text.</summary>
-    static Component Waiting() => Build.View<Loading>(UIManager.UI_LOADING);
+    /// <summary>The waiting indicator: a panel whose child Loading has a spinner and a text.</summary>
+    static Component Waiting()
+    {
+        var root = Build.Obj(UIManager.UI_LOADING, null, typeof(Image));
+        root.SetActive(false);
+        Build.View<Loading>("Loading", root.transform).gameObject.SetActive(true);
+        return root.transform;
+    }
 
     static Component Event()
     {
@@ -93,7 +99,8 @@ public static class Prefabs
     {
         var v = Build.View<HelpView>("ui_help", null, ("helpItemPrefab", 0));
         Build.Under(v.btnShowHelp, v.imgDuocChon);
-        Build.Under(v.uiHelp, v.uiListHelp, v.loading);
+        Build.Under(v.uiHelp, v.scr, v.loading);
+        Build.Under(v.scr.transform.Find("content"), v.uiListHelp);
         v.uiContentHelp.AddComponent<ScrollRect>();
         Build.Under(v.uiContentHelp, v.txtContentHelp, v.txtSubjectHelp, v.btnThoat);
         Build.Under(v.uiContact, v.txtContact);

@@ -96,6 +96,7 @@ public static class Scenes
         running.gameObject.SetActive(true);
 
         Build.Obj("repotter", null, typeof(repotter));
+        Build.Obj("DragDrop", null, typeof(Image), typeof(DragDrop));
     }
 
     /// <summary>A chat panel (ChatView) with its template phrase buttons, inactive until the caller activates it.</summary>
