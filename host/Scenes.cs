@@ -62,7 +62,9 @@ public static class Scenes
         Build.Obj("Text", v.img_notification_mail.transform, typeof(Text));
         v.img_notification_mail.SetActive(false);
 
-        v.gridParent.AddComponent<GridLayoutGroup>();
+        var grid = v.gridParent.AddComponent<GridLayoutGroup>();
+        grid.cellSize = new Vector2(160, 200);
+        grid.spacing = new Vector2(20, 20);
         v.gridParent.AddComponent<ContentSizeFitter>();
         var resize = v.gridParent.AddComponent<AutoResizeGridView>();
         resize.resizeSpace = true;
