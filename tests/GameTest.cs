@@ -57,6 +57,15 @@ public abstract class GameTest : IDisposable
 
     protected static string Show(string path = "") => Host.Show(path);
 
+    /// <summary>Starts the game and logs in through the login screen until the hall shows.</summary>
+    protected static void LogIn(string user = "alice", string password = "123456")
+    {
+        Host.Start();
+        Do("type LoginView/panel_login/txtUserName " + user, "type LoginView/panel_login/txtPassword " + password,
+            "click LoginView/panel_login/btnLogin");
+        Shows("txtName \"" + user + "\"", "HallView/userInfo");
+    }
+
     /// <summary>Waits until the screen under the path shows the text.</summary>
     protected static void Shows(string text, string path = "", double seconds = 10)
     {
