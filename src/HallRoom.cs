@@ -57,6 +57,10 @@ public class HallRoom : ManagerSingleton<HallRoom>, IRoom
                     game.userInfo.money = data.GetLong("money");
                     game.userInfo.xu = data.GetLong("xu");
                     Gate.instance.sendNotification(HallMediator.UPDATE_MONEY);
+                    // The Tai Xiu window shows the balance of the currency it bets in.
+                    foreach (string currency in new string[] { "IP", "XU" })
+                        Gate.instance.sendNotification(MiniGameTaiXiuMediator.UPDATE_MONEY, new PlayerBetTaiXiuModel
+                            { userName = game.userInfo.username, currency = currency, money = currency == "IP" ? game.userInfo.money : game.userInfo.xu });
                     break;
             }
         }

@@ -21,10 +21,14 @@ public class Session
     public User User;
     public Room Game;   // the room besides the hall it is in (lobby, game or Tai Xiu room), or null
     public readonly BlockingCollection<string> Out = new BlockingCollection<string>();
+    int queued, written;
     public void Send(JObject m)
     {
-        try { Out.Add(Wire.Line(m)); } catch (InvalidOperationException) { }   // closed connection
+        try { Out.Add(Wire.Line(m)); Interlocked.Increment(ref queued); } catch (InvalidOperationException) { }   // closed connection
     }
+    public void Wrote() { Interlocked.Increment(ref written); }
+    /// <summary>Waits (1 s at most) until what was sent so far is written to the socket.</summary>
+    public void Flush() { SpinWait.SpinUntil(() => Volatile.Read(ref written) >= Volatile.Read(ref queued), 1000); }
 }
 
 public class Room
@@ -66,7 +70,8 @@ public class Realtime
             SFSObject p = new SFSObject();
             p.PutLong("money", u.Money);
             p.PutLong("xu", u.Xu);
-            foreach (Session x in sessions.Where(x => x.User == u)) Push(x, 41, p);
+            // On the wire before the web reply that made the change, so the client has applied it when that reply comes.
+            foreach (Session x in sessions.Where(x => x.User == u)) { Push(x, 41, p); x.Flush(); }
         };
         taiXiu = new TaiXiu(this, s, TaiXiuRoom);
         int every = (int)s.Data["runningMessageSeconds"] * 1000;
@@ -104,7 +109,7 @@ public class Realtime
         lock (s.Lock) sessions.Add(x = new Session { Id = ++nextSession });
         NetworkStream stream = tcp.GetStream();
         StreamWriter w = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
-        Task.Run(() => { try { foreach (string line in x.Out.GetConsumingEnumerable()) w.WriteLine(line); } catch (Exception) { } tcp.Close(); });
+        Task.Run(() => { try { foreach (string line in x.Out.GetConsumingEnumerable()) { w.WriteLine(line); x.Wrote(); } } catch (Exception) { } tcp.Close(); });
         try
         {
             StreamReader r = new StreamReader(stream, new UTF8Encoding(false));
