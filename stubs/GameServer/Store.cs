@@ -11,7 +11,8 @@ using System.Text.Json.Nodes;
 public class User
 {
     public int Id;
-    public string Name, Password, DisplayName, Email, Mobile, Avatar;
+    public string Name, Password, DisplayName, Email, Mobile, Avatar, MobileActiveTime = string.Empty;
+    public bool EmailActive;
     public long Money, Xu;
     public int Level, Exp, WeekExp, Vip;
     public List<string> Friends = new List<string>(), Requests = new List<string>();
@@ -56,6 +57,8 @@ public class Store
             user.Exp = (int)u["exp"];
             user.WeekExp = (int)u["weekExp"];
             user.Vip = (int)u["vip"];
+            user.EmailActive = u["emailActive"] != null && (bool)u["emailActive"];
+            user.MobileActiveTime = Str(u, "mobileActiveTime");
             user.Friends.AddRange(u["friends"].AsArray().Select(x => (string)x));
             user.Requests.AddRange(u["requests"].AsArray().Select(x => (string)x));
         }

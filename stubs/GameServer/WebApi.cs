@@ -168,7 +168,7 @@ public class WebApi
             ["acc_id"] = u.Id, ["username"] = u.Name, ["displayName"] = u.DisplayName, ["email"] = u.Email,
             ["firstname"] = u.DisplayName, ["lastname"] = string.Empty, ["mobile"] = u.Mobile, ["accesstoken"] = token,
             ["birthday"] = "1990-01-01 00:00:00", ["gender"] = 0, ["address"] = string.Empty, ["cp"] = r["cp"],
-            ["email_active"] = false, ["mobile_active_time"] = string.Empty, ["idnumber"] = string.Empty,
+            ["email_active"] = u.EmailActive, ["mobile_active_time"] = u.MobileActiveTime, ["idnumber"] = string.Empty,
             ["avatar"] = r.Img(u.Avatar), ["experience"] = u.Exp, ["balance"] = u.Money, ["level"] = u.Level,
             ["vip_level"] = u.Vip, ["online_time"] = 0, ["friend_status"] = string.Empty,
             ["currencies"] = new JsonObject { ["IP"] = new JsonObject { ["balance"] = u.Money }, ["XU"] = new JsonObject { ["balance"] = u.Xu } },
