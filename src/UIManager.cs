@@ -16,9 +16,19 @@ public class UIManager : Singleton<UIManager>
     private GameObject loadingWindow;
     private Loading loading;
 
+    /// <summary>
+    /// The waiting indicator is made at once and Singleton&lt;Loading&gt; finds it while it is active,
+    /// so a caller of Singleton&lt;Loading&gt;.Instance before the first showWaitting (LobbyView) gets
+    /// it and not a bare Loading.
+    /// </summary>
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
+        loadingWindow = Instantiate(Resources.Load<GameObject>(UI_LOADING));
+        loadingWindow.name = UI_LOADING;
+        DontDestroyOnLoad(loadingWindow);
+        loading = Singleton<Loading>.Instance;
+        loadingWindow.SetActive(false);
     }
 
     /// <summary>
@@ -85,13 +95,6 @@ public class UIManager : Singleton<UIManager>
     /// </summary>
     public void showWaitting(string text = "", Action callback = null)
     {
-        if (loadingWindow == null)
-        {
-            loadingWindow = Instantiate(Resources.Load<GameObject>(UI_LOADING));
-            loadingWindow.name = UI_LOADING;
-            DontDestroyOnLoad(loadingWindow);
-            loading = loadingWindow.GetComponentInChildren<Loading>(true);
-        }
         loadingWindow.SetActive(true);
         loading.gameObject.SetActive(true);
         loading.Show(text, callback);
@@ -102,9 +105,6 @@ public class UIManager : Singleton<UIManager>
     /// </summary>
     public void closeWaitting()
     {
-        if (loadingWindow != null)
-        {
-            loadingWindow.SetActive(false);
-        }
+        loadingWindow.SetActive(false);
     }
 }
