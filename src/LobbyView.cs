@@ -55,7 +55,6 @@ public class LobbyView : MonoBehaviour, IRoom
         Utility.ChangeFrontInObject(gameObject);
         Gate.instance.registerMediator(new LobbyMediator(this));
         Singleton<GameManager>.Instance.currentRoom = this;
-        Singleton<GameManager>.Instance.room = null;
         chat.player_views = seats;
         panelRoom.SetActive(false);
         panelRooms.SetActive(true);
@@ -68,7 +67,7 @@ public class LobbyView : MonoBehaviour, IRoom
 
     void Start()
     {
-        btnBack.onClick.AddListener(() => { Singleton<GameManager>.Instance.LoadLevel(ESceneName.Hall); });
+        btnBack.onClick.AddListener(() => { OnBack(); });
         btnCreate.onClick.AddListener(() => { UIManager.Instance.openWindow(UIName.UI_CREATE_ROOM); });
         btnSearch.onClick.AddListener(() => { UIManager.Instance.openWindow("ui_search_room"); });
         btnQuickPlay.onClick.AddListener(() => { Join(new QuickGameRequest()); });
@@ -124,10 +123,22 @@ public class LobbyView : MonoBehaviour, IRoom
         NetworkEngine.SendExtentionRequest(request);
     }
 
-    void LeaveRoom()
+    void OnBack()
+    {
+        if (Singleton<GameManager>.Instance.room != null)
+            ExitRoom();
+        Singleton<GameManager>.Instance.LoadLevel(ESceneName.Hall);
+    }
+
+    void ExitRoom()
     {
         NetworkEngine.SendMessage(new Sfs2X.Requests.LeaveRoomRequest(Singleton<GameManager>.Instance.room));
         Singleton<GameManager>.Instance.room = null;
+    }
+
+    void LeaveRoom()
+    {
+        ExitRoom();
         chat.Close();
         panelRoom.SetActive(false);
         panelRooms.SetActive(true);
