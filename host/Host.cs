@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -25,6 +26,11 @@ public static class Host
     public static void Setup(string apiAddress, string serverAddress, string prefsFile, int width = 960, int height = 640)
     {
         Player.Reset();
+        // A new start of the program: the plain-class singletons are made again (their statics outlive Player.Reset).
+        foreach (var t in typeof(GameManager).Assembly.GetTypes())
+            for (var b = t.BaseType; b != null && !t.ContainsGenericParameters; b = b.BaseType)
+                if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(ManagerSingleton<>))
+                    b.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         IPSetting.Instance.api = Address(apiAddress);
         IPSetting.Instance.server = Address(serverAddress);
         PlayerPrefs.FilePath = prefsFile;

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameManager : Singleton<GameManager>
 {
-    public UserInfo userInfo;
+    public UserInfo userInfo = new UserInfo();
     public string deviceId;
     /// <summary>
     /// Push registration token of the device; empty while the device has none.
