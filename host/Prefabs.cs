@@ -241,10 +241,12 @@ public static class Prefabs
         for (int i = 0; i < 3; i++)
         {
             int tab = i;
+            // A tab shows its panel in the open window (a closure here would reach the prefab's panels).
             Build.Click(v.lstButton[i], () =>
             {
-                for (int j = 0; j < v.lstPanel.Count; j++) v.lstPanel[j].SetActive(j == tab);
-            });
+                var top = GameObject.Find("ui_top").GetComponent<TopView>();
+                for (int j = 0; j < top.lstPanel.Count; j++) top.lstPanel[j].SetActive(j == tab);
+            }, i == 0 ? "Tốp triệu phú" : null);
             Build.Under(v.lstPanel[i], v.lstGrid[i]);
             v.lstGrid[i].gameObject.AddComponent<GridLayoutGroup>();
             var resize = v.lstGrid[i].gameObject.AddComponent<AutoResizeItemInScrollview>();
