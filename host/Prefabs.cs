@@ -141,7 +141,7 @@ public static class Prefabs
         var v = Build.View<BuddyView>("ui_buddy", null, ("buddyItem", 0));
         Build.Obj("Text", v.btnDuocChon.transform, typeof(Text));
         Build.Under(v.btnGetAllFriend, v.btnDuocChon);
-        Build.Under(v.uiListFriend, v.gvFriend);
+        Build.Under(v.uiListFriend, v.gvFriend, v.inputSearch, v.btnSearch, v.btnCloseSearch);
         Build.Under(v.uiListRequest, v.gvRequestFriend);
         Build.Under(v.uiRequestFriend, v.inputUserName, v.btnSendRequest, v.btnCloseUiRequestFriend);
         v.uiListRequest.SetActive(false);

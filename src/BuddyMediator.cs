@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MVC.entrance.gate;
 using MVC.interfaces;
-using UnityEngine;
 
 /// <summary>
 /// Registered by BuddyView under id 26. Requests 240 (send a friend request to the user name in the
@@ -52,16 +51,6 @@ public class BuddyMediator : ViewMediator
                     break;
                 case RESPONSE_FRIEND:
                     view.SetFriendList((ArrayList)notification.body);
-                    // BuddyView.Search asks for the list again after filtering it, so while a
-                    // search of a known friend is open the new rows are filtered the same way.
-                    string search = view.inputSearch.text;
-                    if (view.btnCloseSearch.gameObject.activeSelf && view.listFriend.ContainsKey(search))
-                    {
-                        foreach (Transform row in view.gvFriend.transform)
-                        {
-                            row.gameObject.SetActive(search.Equals(row.GetComponent<BuddyItem>().username));
-                        }
-                    }
                     break;
             }
         }

@@ -73,7 +73,7 @@ public class MessageView : PopupBase {
 
         btnXoa.onClick.AddListener(() =>
         {
-            SendMessage();
+            DeleteMessage();
         });
 
         btnSearchFriend.onClick.AddListener(() =>
