@@ -3,12 +3,19 @@ using Xunit;
 
 public class EventHelpTopTests : GameTest
 {
-    [Fact]
-    public void EventsNewestFirstWithMarksDetailThenBackThenClose()
+    /// <summary>Logs in and waits until the hall data has set the buttons.</summary>
+    static void InHall()
     {
         LogIn();
         Shows("HallItem(Clone)#5", "HallView");
-        Do("wait 0.2", "click HallView/slot_btnEvent/btnEvent");
+        Do("wait 0.2");
+    }
+
+    [Fact]
+    public void EventsNewestFirstWithMarksDetailThenBackThenClose()
+    {
+        InHall();
+        Do("click HallView/slot_btnEvent/btnEvent");
         Shows("EventItem(Clone)#2", "ui_event/ui_list_event/content");
         string rows = Show("ui_event/ui_list_event/content");
         Assert.True(rows.IndexOf("NẠP THẺ TẶNG 20%") < rows.IndexOf("CHÀO MỪNG TÂN THỦ")
@@ -29,7 +36,7 @@ public class EventHelpTopTests : GameTest
     [Fact]
     public void HelpTopicsDetailContactAndASentFeedback()
     {
-        LogIn();
+        InHall();
         Do("click HallView/btnShowHideMenu", "click HallView/menuHide/slot_btnFeedback/btnFeedback");
         Shows("txtSubject \"CÁCH NẠP TIỀN\"", "ui_help/uiHelp");
         Do("wait 0.1", "click ui_help/uiHelp/scr/content/uiListHelp/HelpItem(Clone)#1");
@@ -49,7 +56,7 @@ public class EventHelpTopTests : GameTest
     [Fact]
     public void FeedbackWarnsOnAnEmptyFieldAndShowsARefusal()
     {
-        LogIn();
+        InHall();
         Do("click HallView/btnShowHideMenu", "click HallView/menuHide/slot_btnFeedback/btnFeedback",
             "click ui_help/btnShowFeedback", "click ui_help/uiFeedback/btnSendFieldBack");
         Shows("Bạn chưa nhập Tiêu Đề thư!", "ui_dialog");
@@ -65,9 +72,8 @@ public class EventHelpTopTests : GameTest
     [Fact]
     public void LeaderboardOpensOnTheMonthAndLoadsEachTabOnce()
     {
-        LogIn();
-        Shows("HallItem(Clone)#5", "HallView");
-        Do("wait 0.2", "click HallView/slot_btnRank/btnRank");
+        InHall();
+        Do("click HallView/slot_btnRank/btnRank");
         Shows("imgAvatar [texture", "ui_top/lstPanel[1]/lstGrid[1]/Item");
         Assert.Matches("txtName \"carol\"\\s+txtValue \"3.000\"", Show("ui_top/lstPanel[1]/lstGrid[1]/Item"));
         Do("click ui_top/lstButton[0]");
