@@ -6,8 +6,8 @@ public class BuddyTests : GameTest
     /// <summary>Logs in (a new start with no saved log-in) and opens the friends window once the hall has set its buttons.</summary>
     void OpenFriends(string user)
     {
-        File.Delete(Prefs);
         Setup();
+        File.Delete(Prefs);
         LogIn(user);
         Shows("HallItem(Clone)#5", "HallView");
         Do("wait 0.2", "click HallView/slot_btnBuddy/btnBuddy");

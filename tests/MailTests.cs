@@ -6,8 +6,8 @@ public class MailTests : GameTest
     /// <summary>Logs in (a new start with no saved log-in) and waits until the hall data has set the buttons.</summary>
     void InHall(string user)
     {
-        File.Delete(Prefs);
         Setup();
+        File.Delete(Prefs);
         LogIn(user);
         Shows("HallItem(Clone)#5", "HallView");
         Do("wait 0.2");
