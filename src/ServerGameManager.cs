@@ -28,11 +28,13 @@ public class ServerGameManager : ManagerSingleton<ServerGameManager>
 
     /// <summary>
     /// The Tai Xiu window belongs to the old connection's room, so it is closed; the hall opens it
-    /// again after the log-in.
+    /// again after the log-in. The hall is left now: its OnDestroy clears fromLogin, which would
+    /// otherwise undo LoginManager's setting when the log-in reloads the hall.
     /// </summary>
     public void SelectServer(ServerGameModel model)
     {
         UIManager.Instance.closeWindow("ui_MiniGame_TaiXiu", true);
+        Object.Destroy(Object.FindObjectOfType<HallView>().gameObject);
         UIManager.Instance.showWaitting("Đang đăng nhập", null);
         GameManager.Instance.currentRoom = ManagerSingleton<LoginManager>.Instance;
         NetworkEngine.Instance.Reconnect(model.server);

@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    protected readonly GameServer Server;
+    protected GameServer Server;
     protected readonly string Prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
     protected GameTest()
@@ -24,6 +24,17 @@ public abstract class GameTest : IDisposable
     protected void Setup()
     {
         Host.Setup("127.0.0.1:" + Server.HttpPort, "127.0.0.1:" + Server.TcpPort, Prefs);
+    }
+
+    /// <summary>Restarts the stand-in servers on a copy of their data file changed by edit.</summary>
+    protected void UseData(Func<string, string> edit)
+    {
+        Server.Stop();
+        string file = Prefs + ".data.json";
+        File.WriteAllText(file, edit(File.ReadAllText(GameServer.DefaultData)));
+        Server = GameServer.Start(file, 0, 0);
+        File.Delete(file);
+        Setup();
     }
 
     public void Dispose()

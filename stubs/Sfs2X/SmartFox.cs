@@ -53,7 +53,10 @@ namespace Sfs2X
             Task.Run(() => Run(l, host, port));
         }
 
-        /// <summary>Closes the connection; CONNECTION_LOST with reason "manual" follows.</summary>
+        /// <summary>
+        /// Closes the connection and forgets the user and rooms now; CONNECTION_LOST with reason "manual"
+        /// follows, and may come after a new connection's events, so it clears nothing.
+        /// </summary>
         public void Disconnect()
         {
             Link l = link;
@@ -62,6 +65,14 @@ namespace Sfs2X
             l.Manual = true;
             l.Up = false;
             l.Tcp.Close();
+            Forget();
+        }
+
+        void Forget()
+        {
+            MySelf = null;
+            LastJoinedRoom = null;
+            rooms.Clear();
         }
 
         /// <summary>Writes the request's line; dropped when not connected.</summary>
@@ -116,12 +127,7 @@ namespace Sfs2X
             {
                 BaseEvent evt = item as BaseEvent ?? Read((JObject)item);
                 if (evt == null) continue;
-                if (evt.Type == SFSEvent.CONNECTION_LOST)
-                {
-                    MySelf = null;
-                    LastJoinedRoom = null;
-                    rooms.Clear();
-                }
+                if (evt.Type == SFSEvent.CONNECTION_LOST && (string)evt.Params["reason"] != "manual") Forget();
                 List<EventListenerDelegate> ls;
                 if (listeners.TryGetValue(evt.Type, out ls))
                     foreach (EventListenerDelegate listener in ls.ToArray()) listener(evt);
