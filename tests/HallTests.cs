@@ -66,7 +66,7 @@ public class HallTests : GameTest
     }
 
     [Fact]
-    public void FeatureCodesHideGamesAndButtons()
+    public void FeatureCodesHideGamesAndButtonsAndAGameOpensItsLobby()
     {
         UseData(d => d.Replace("nt ht sk ph bb mb nc cm cd ct dt tt ix cn qt hi lm he 01 02 03 04 05 06 07", "nt ht 01 03"));
         LogIn();
@@ -75,6 +75,9 @@ public class HallTests : GameTest
         Assert.Contains("Mậu Binh", hall);
         Assert.Equal(new[] { "btnRecharge", "btnMail" }, hall.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("slot_")).Select(l => l.Substring(5)));
         Assert.DoesNotContain("Button", Show("BtnChonGame"));
+        Do("click HallView/gridParent/HallItem(Clone)#1");
+        Assert.True(Open("LobbyView"));
+        Assert.Equal("Mậu Binh", GameManager.Instance.hallScenceSelect.name);
     }
 
     [Fact]
