@@ -30,10 +30,7 @@ public class RechargeManager: ManagerSingleton<RechargeManager>{
 	}
 
 	public void Init(){
-		// Unsubscribing first keeps one subscription when Init runs again.
-		AndroidInAppPurchaseManager.ActionProductPurchased -= OnAndroidBillingFinish;
 		AndroidInAppPurchaseManager.ActionProductPurchased += OnAndroidBillingFinish;
-		IOSInAppPurchaseManager.OnTransactionComplete -= OnIOSTransactionFinish;
 		IOSInAppPurchaseManager.OnTransactionComplete += OnIOSTransactionFinish;
 	}
 
