@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 
@@ -15,9 +19,10 @@ public abstract class GameTest : IDisposable
     protected readonly GameServer Server;
     protected readonly string Prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
-    protected GameTest()
+    /// <param name="data">the servers' data file (data.json when null)</param>
+    protected GameTest(string data = null)
     {
-        Server = GameServer.Start(GameServer.DefaultData, 0, 0);
+        Server = GameServer.Start(data ?? GameServer.DefaultData, 0, 0);
         Setup();
     }
 
@@ -53,6 +58,20 @@ public abstract class GameTest : IDisposable
             string output = Host.Run(command);
             Assert.False(output.StartsWith("no active object") || output.StartsWith("error"), command + ": " + output);
         }
+    }
+
+    /// <summary>Another player on a bare realtime client, logged in (in the hall); its events wait for ProcessEvents.</summary>
+    protected SmartFox Visitor(string user)
+    {
+        var sfs = new SmartFox();
+        var token = new SFSObject();
+        lock (Server.Store.Lock) token.PutUtfString("accessToken", Server.Store.Issue(Server.Store.Find(user)));
+        bool joined = false;
+        sfs.AddEventListener(SFSEvent.CONNECTION, e => sfs.Send(new LoginRequest(user, "", "", token)));
+        sfs.AddEventListener(SFSEvent.ROOM_JOIN, e => joined = true);
+        sfs.Connect("127.0.0.1", Server.TcpPort);
+        Assert.True(Until(() => { sfs.ProcessEvents(); return joined; }), user + " did not log in");
+        return sfs;
     }
 
     protected static string Show(string path = "") => Host.Show(path);

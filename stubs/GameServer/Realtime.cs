@@ -19,7 +19,7 @@ public class Session
 {
     public int Id;
     public User User;
-    public Room Game;   // the room besides the hall it is in (lobby, game or Tai Xiu room), or null
+    public Room Game;   // the room besides the hall and the Tai Xiu room it is in (lobby or game room), or null
     public readonly BlockingCollection<string> Out = new BlockingCollection<string>();
     public void Send(JObject m)
     {
@@ -173,7 +173,8 @@ public class Realtime
                 if (room != null && room.Users.Contains(x)) Leave(x, room);
                 break;
             case "pubmsg":
-                room = Get((int)m["room"]) ?? x.Game ?? Hall;
+                room = Get((int)m["room"]);
+                if (room == null || room == TaiXiuRoom) room = x.Game ?? Hall;   // Tai Xiu has no chat: the last joined room may be it
                 if (!room.Users.Contains(x)) return;
                 JObject msg = new JObject { ["t"] = "pubmsg", ["room"] = room.Id, ["sender"] = Ref(x), ["msg"] = m["msg"] };
                 foreach (Session o in room.Users) o.Send(msg);
@@ -200,11 +201,11 @@ public class Realtime
         return null;
     }
 
-    /// <summary>Joins the room; joining a room other than the hall leaves the previous one.</summary>
+    /// <summary>Joins the room; joining a room other than the hall or Tai Xiu leaves the previous one.</summary>
     void Join(Session x, Room room)
     {
         if (room.Users.Contains(x)) return;
-        if (room != Hall)
+        if (room != Hall && room != TaiXiuRoom)
         {
             if (x.Game != null && x.Game.Users.Contains(x)) Leave(x, x.Game);
             x.Game = room;
