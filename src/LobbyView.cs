@@ -108,7 +108,7 @@ public class LobbyView : MonoBehaviour, IRoom
             obj.transform.SetParent(gridRooms);
             obj.transform.localScale = Vector3.one;
             obj.name = "Room" + room.id;
-            obj.GetComponentInChildren<Text>().text = room.name + "  " + Utility.Convert.Chip(room.bet) + "  " + room.players + "/" + room.maxPlayers;
+            obj.GetComponentInChildren<Text>(true).text = room.name + "  " + Utility.Convert.Chip(room.bet) + "  " + room.players + "/" + room.maxPlayers;
             obj.GetComponent<Button>().onClick.AddListener(() =>
             {
                 Join(new SendJoinRoom(room.gameId, room.id, string.Empty));
