@@ -8,20 +8,12 @@ using UnityEngine;
 /// </summary>
 public class BuddyManager : ManagerSingleton<BuddyManager>
 {
-    private Hashtable UserParams()
-    {
-        Hashtable hash = new Hashtable();
-        hash.Add("username", GameManager.Instance.userInfo.username);
-        hash.Add("accesstoken", GameManager.Instance.userInfo.accessToken);
-        return hash;
-    }
-
     public void GetFriend()
     {
         ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_BUDDY_LIST, null, (isDone, response, json) =>
         {
             OnGetList(isDone, json, BuddyMediator.RESPONSE_FRIEND);
-        }, UserParams());
+        }, ServerWeb.UserParams());
     }
 
     public void GetRequestFriend()
@@ -29,7 +21,7 @@ public class BuddyManager : ManagerSingleton<BuddyManager>
         ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_BUDDY_REQUESTS, null, (isDone, response, json) =>
         {
             OnGetList(isDone, json, BuddyMediator.RESPONSE_REQUEST_FRIEND);
-        }, UserParams());
+        }, ServerWeb.UserParams());
     }
 
     /// <summary>

@@ -15,17 +15,9 @@ public class MessageManager : ManagerSingleton<MessageManager>
     public string deleteMsgId;
     private ArrayList sentMessages = new ArrayList();
 
-    private Hashtable UserParams()
-    {
-        Hashtable hash = new Hashtable();
-        hash.Add("username", GameManager.Instance.userInfo.username);
-        hash.Add("accesstoken", GameManager.Instance.userInfo.accessToken);
-        return hash;
-    }
-
     public void GetOnMessage()
     {
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MAIL_INBOX, null, OnGetOnMessage, UserParams());
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MAIL_INBOX, null, OnGetOnMessage, ServerWeb.UserParams());
     }
 
     /// <summary>
@@ -43,7 +35,7 @@ public class MessageManager : ManagerSingleton<MessageManager>
 
     public void GetSentMessage()
     {
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MAIL_SENT, null, OnGetSentMessage, UserParams());
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MAIL_SENT, null, OnGetSentMessage, ServerWeb.UserParams());
     }
 
     private void OnGetSentMessage(bool isDone, WWW response, IDictionary json)

@@ -47,6 +47,17 @@ public static class ServerWeb
     public static string URL_BANNER { get { return Url("banner"); } }
     public static string URL_SERVER_LIST { get { return Url("server_list"); } }
 
+    /// <summary>
+    /// The query of the signed-in user's own lists: user name and access token.
+    /// </summary>
+    public static Hashtable UserParams()
+    {
+        Hashtable hash = new Hashtable();
+        hash.Add("username", GameManager.Instance.userInfo.username);
+        hash.Add("accesstoken", GameManager.Instance.userInfo.accessToken);
+        return hash;
+    }
+
     private static string Url(string path)
     {
         return "http://" + IPSetting.Instance.api.getAddress() + "/" + path;
