@@ -1,10 +1,8 @@
 /// <summary>
-/// The scenes; GameManager.LoadLevel loads the scene of that name.
+/// The scenes the game moves to; GameManager.LoadLevel loads the scene of that name.
 /// </summary>
 public enum ESceneName
 {
-    Login,
-    Register,
     Hall,
     Lobby
 }

@@ -7,7 +7,6 @@ using Sfs2X.Util;
 public class FinishTaiXiuModel
 {
     public ByteArray potWin { get; set; }
-    public ByteArray dices { get; set; }
     public PlayerResult player { get; set; }
 
     public class PlayerResult

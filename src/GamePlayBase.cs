@@ -9,16 +9,16 @@ using Sfs2X.Entities;
 public abstract class GamePlayBase<T> : ManagerSingleton<T>, IRoom where T : class, new()
 {
     public Room room;
-    protected List<IPlayer> players = new List<IPlayer>();
 
-    public virtual List<IPlayer> playersInRoom
+    /// <summary>The mini games have no seats.</summary>
+    public List<IPlayer> playersInRoom
     {
-        get { return players; }
+        get { return null; }
     }
 
     public abstract void OnEventHandler(BaseEvent evt);
 
-    public virtual void OnJoinZoom(Room joined)
+    public void OnJoinZoom(Room joined)
     {
         room = joined;
     }

@@ -3,7 +3,6 @@
 /// </summary>
 public class HallModel
 {
-    public byte command { get; set; }
     public HallRoomModel[] rooms { get; set; }
     public HallRoomModel[] games { get; set; }
     public string features { get; set; }

@@ -9,5 +9,4 @@ public class LobbyRoomModel
     public long bet { get; set; }
     public int players { get; set; }
     public int maxPlayers { get; set; }
-    public bool hasPass { get; set; }
 }

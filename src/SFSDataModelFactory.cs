@@ -66,10 +66,6 @@ public static class SFSDataModelFactory
             }
             return list;
         }
-        if (type == typeof(string))
-            return value.ToString();
-        if (type.IsEnum)
-            return Enum.ToObject(type, value);
         return Convert.ChangeType(value, type);
     }
 

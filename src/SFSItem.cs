@@ -7,7 +7,6 @@ public class SFSItem
     public const string SUCCESS = "success";
     public const string ROOM = "room";
     public const string CMD = "cmd";
-    public const string PARAMS = "params";
     public const string SENDER = "sender";
     public const string MESSAGE = "message";
 }

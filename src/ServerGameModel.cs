@@ -3,7 +3,6 @@
 /// </summary>
 public class ServerGameModel
 {
-    public int id { get; set; }
     public string serverName { get; set; }
     public bool isCurrent { get; set; }
     public ApiServerModel server { get; set; }

@@ -37,7 +37,7 @@ public class ServerGameView : PopupBase
     }
 
     /// <summary>
-    /// Each entry: id, name, host, port, status (1 open) and msg.
+    /// Each entry: name, host, port and status (1 open).
     /// </summary>
     public void SetServerList(ArrayList servers)
     {
@@ -53,7 +53,6 @@ public class ServerGameView : PopupBase
             if (Convert.ToInt32(item["status"]) == 1)
             {
                 ServerGameModel model = new ServerGameModel();
-                model.id = Convert.ToInt32(item["id"]);
                 model.serverName = item["name"].ToString();
                 model.server = new ApiServerModel() { host = item["host"].ToString(), port = item["port"].ToString() };
                 model.isCurrent = model.server.getAddress().Equals(current.getAddress());
