@@ -39,9 +39,8 @@ public class GameServer
         int[] ports = { TcpPort, TcpPort2 };
         return new JsonArray(Store.Arr("servers").Select((v, i) => (JsonNode)new JsonObject
         {
-            ["id"] = v["id"].DeepClone(), ["name"] = Store.Str(v, "name"), ["host"] = host,
+            ["name"] = Store.Str(v, "name"), ["host"] = host,
             ["port"] = i < 2 ? ports[i] : (int)v["port"], ["status"] = v["status"] == null ? 1 : (int)v["status"],
-            ["msg"] = Store.Str(v, "msg"),
         }).ToArray());
     }
 

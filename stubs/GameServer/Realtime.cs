@@ -250,10 +250,7 @@ public class Realtime
     SFSObject Joined(Session x, Room room)
     {
         Join(x, room);
-        SFSObject p = Result(true);
-        p.PutInt("roomId", room.Id);
-        p.PutInt("gameId", room.GameId);
-        return p;
+        return Result(true);
     }
 
     JsonNode Game(int id) { return s.Arr("games").FirstOrDefault(g => (int)g["id"] == id); }
@@ -336,7 +333,6 @@ public class Realtime
                     o.PutLong("bet", room.Bet);
                     o.PutInt("players", room.Users.Count);
                     o.PutInt("maxPlayers", room.MaxPlayers);
-                    o.PutBool("hasPass", room.Pass.Length > 0);
                     roomList.AddSFSObject(o);
                 }
                 r.PutSFSArray("rooms", roomList);
@@ -373,30 +369,19 @@ public class Realtime
                 break;
             case 13:
                 string[] invited = p.GetValue("invitedUsers") as string[] ?? new string[0];
-                Room at = Get(Number(p, "roomId"));
-                int sent = 0;
                 foreach (string name in invited)
                 {
                     Console.WriteLine("TCP invitation: " + x.User.Name + " invites " + name + " to room " + Number(p, "roomId") + " of game " + gameId);
                     foreach (Session o in sessions.Where(o => o.User != null && o.User.Name == name))
                     {
                         SFSObject inv = new SFSObject();
-                        inv.PutUtfString("from", x.User.Name);
-                        inv.PutInt("gameId", gameId);
                         inv.PutInt("roomId", Number(p, "roomId"));
-                        inv.PutUtfString("roomName", at == null ? string.Empty : at.Name);
                         Push(o, 13, inv);
-                        sent++;
                     }
                 }
                 r = Result(true);
-                r.PutInt("invited", sent);
                 break;
-            case 20:
-                r = Result(true);
-                if (p.GetValue("action") is byte a) r.PutByte("action", a);
-                break;
-            default:
+            default:   // game actions (20) and the rest: acknowledged
                 r = Result(true);
                 break;
         }

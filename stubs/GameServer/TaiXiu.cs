@@ -16,7 +16,6 @@ public class TaiXiu
     static readonly string[] Currencies = { "IP", "XU" };
 
     class Bet { public User User; public byte Pot; public string Currency; public long Money; }
-    class Round { public long Id; public byte[] Dices; public byte Win; }
 
     readonly Realtime rt;
     readonly Store s;
@@ -25,7 +24,6 @@ public class TaiXiu
     readonly int betMs, rollMs, resultMs;
     readonly long[] chipsIP, chipsXU;
     readonly List<Bet> bets = new List<Bet>();
-    readonly List<Round> history = new List<Round>();
     readonly Dictionary<string, Dictionary<string, long>> wins = new Dictionary<string, Dictionary<string, long>>();
     DateTime winsDay = DateTime.Today;
     byte state;
@@ -140,8 +138,6 @@ public class TaiXiu
     {
         int total = dices.Sum(d => d + 1);
         byte win = (byte)(total >= 11 ? 0 : 1);
-        history.Insert(0, new Round { Id = roundId, Dices = dices, Win = win });
-        if (history.Count > 20) history.RemoveAt(20);
         if (winsDay != DateTime.Today) { foreach (string c in Currencies) wins[c].Clear(); winsDay = DateTime.Today; }
         Dictionary<User, SFSObject> results = new Dictionary<User, SFSObject>();
         List<Bet> payouts = new List<Bet>();
@@ -167,7 +163,6 @@ public class TaiXiu
         {
             SFSObject p = Action(4);
             p.PutByteArray("potWin", new ByteArray(new[] { win }));
-            p.PutByteArray("dices", new ByteArray(dices));
             SFSObject mine;
             if (results.TryGetValue(x.User, out mine)) p.PutSFSObject("player", mine);
             Send(x, p);
@@ -255,21 +250,6 @@ public class TaiXiu
                     top.PutSFSArray(c, list);
                 }
                 Send(x, top);
-                break;
-            case 7:
-                SFSArray rounds = new SFSArray();
-                foreach (Round r in history)
-                {
-                    SFSObject o = new SFSObject();
-                    o.PutLong("id", r.Id);
-                    o.PutByteArray("dices", new ByteArray(r.Dices));
-                    o.PutInt("total", r.Dices.Sum(d => d + 1));
-                    o.PutByte("potWin", r.Win);
-                    rounds.AddSFSObject(o);
-                }
-                SFSObject h = Action(7);
-                h.PutSFSArray("history", rounds);
-                Send(x, h);
                 break;
             default:
                 Send(x, State());

@@ -268,7 +268,7 @@ public class WebApi
             if (code == null) return Fail("Mã quà tặng không đúng!");
             if (!u.UsedCodes.Add(Store.Str(code, "code"))) return Fail("Bạn đã dùng mã quà tặng này rồi!");
             s.Pay(u, (long)code["amount"], 0);
-            return Ok(new JsonObject { ["amount"] = (long)code["amount"], ["balance"] = u.Money }, "Nhận quà tặng thành công " + (long)code["amount"] + " IP");
+            return Ok(null, "Nhận quà tặng thành công " + (long)code["amount"] + " IP");
         }
         if (serial.Length == 0) return Fail("Số serial không được để trống!");
         if (!pin.All(char.IsDigit) || !serial.All(char.IsDigit)) return Fail("Mã thẻ và serial chỉ gồm chữ số!");
@@ -277,7 +277,7 @@ public class WebApi
         double rate = (double)s.Arr("paymentMethods").First(m => Store.Str(m, "method") == "SCRATCH_CARD")["exchange_rate"];
         long got = (long)Math.Round((long)card["amount"] * rate);
         s.Pay(u, got, 0);
-        return Ok(new JsonObject { ["amount"] = got, ["balance"] = u.Money }, "Nạp thẻ thành công " + got + " IP");
+        return Ok(null, "Nạp thẻ thành công " + got + " IP");
     }
 
     JsonObject Top(Req r, Func<User, long> key, string field)
@@ -303,7 +303,7 @@ public class WebApi
         long got = amount - (long)Math.Round(amount * fee);
         s.Pay(from, -amount, 0);
         s.Pay(to, got, 0);
-        return Ok(new JsonObject { ["balance"] = from.Money, ["received"] = got }, "Chuyển thành công " + got + " IP cho " + to.Name);
+        return Ok(null, "Chuyển thành công " + got + " IP cho " + to.Name);
     }
 
     JsonObject MoneyExchange(Req r)
@@ -316,7 +316,7 @@ public class WebApi
         if (u.Money < amount) return Fail("Số dư IP không đủ!");
         long xu = (long)Math.Round(amount * (double)s.Data["ipToXu"]);
         s.Pay(u, -amount, xu);
-        return Ok(new JsonObject { ["balance"] = u.Money, ["xu"] = u.Xu }, "Đổi thành công " + amount + " IP được " + xu + " XU");
+        return Ok(null, "Đổi thành công " + amount + " IP được " + xu + " XU");
     }
 
     JsonObject Letters(Req r, bool inbox)
@@ -325,7 +325,7 @@ public class WebApi
         if (u == null) return Fail(BadSession);
         List<Letter> list = s.Mail.Where(l => inbox ? l.To == u.Name && !l.Delivered : l.From == u.Name).Reverse().ToList();
         if (inbox) list.ForEach(l => l.Delivered = true);
-        return Ok(new JsonArray(list.Select(l => (JsonNode)new JsonObject { ["id"] = l.Id, ["msgid"] = l.Id.ToString(), ["from"] = l.From,
+        return Ok(new JsonArray(list.Select(l => (JsonNode)new JsonObject { ["msgid"] = l.Id.ToString(), ["from"] = l.From,
             ["to"] = l.To, ["subject"] = l.Subject, ["content"] = l.Content, ["created_time"] = l.Time }).ToArray()));
     }
 
@@ -336,8 +336,8 @@ public class WebApi
         if (s.Find(r["to"]) == null) return Fail("Người nhận " + r["to"] + " không tồn tại!");
         if (r["to"] == u.Name) return Fail("Không thể gửi thư cho chính mình!");
         if (string.IsNullOrEmpty(r["subject"]) || string.IsNullOrEmpty(r["content"])) return Fail("Tiêu đề và nội dung không được để trống!");
-        Letter l = s.Send(u.Name, r["to"], r["subject"], r["content"]);
-        return Ok(new JsonObject { ["id"] = l.Id, ["msgid"] = l.Id.ToString() }, "Gửi thư thành công");
+        s.Send(u.Name, r["to"], r["subject"], r["content"]);
+        return Ok(null, "Gửi thư thành công");
     }
 
     JsonObject Buddies(Req r, Func<User, List<string>> list)
@@ -373,8 +373,6 @@ public class WebApi
         JsonArray banners = s.Arr("banners");
         return Ok(new JsonObject
         {
-            ["images"] = new JsonArray(banners.Select(b => (JsonNode)r.Img(Store.Str(b, "image"))).ToArray()),
-            ["urls"] = new JsonArray(banners.Select(b => (JsonNode)Store.Str(b, "url")).ToArray()),
             ["items"] = new JsonArray(banners.Select(b => (JsonNode)new JsonObject { ["image_url"] = r.Img(Store.Str(b, "image")), ["target_url"] = Store.Str(b, "url") }).ToArray()),
         });
     }
