@@ -48,10 +48,10 @@ public static class Host
         return new ApiServerModel { host = hostPort.Substring(0, colon), port = hostPort.Substring(colon + 1) };
     }
 
-    /// <summary>Loads a scene (the game starts at "Login") and runs two frames, so its objects have started.</summary>
-    public static void Start(string scene = "Login")
+    /// <summary>Loads "Login", where the game starts, and runs two frames, so its objects have started.</summary>
+    public static void Start()
     {
-        SceneManager.LoadScene(scene);
+        SceneManager.LoadScene("Login");
         Frame();
         Frame();
     }
@@ -81,7 +81,7 @@ public static class Host
     public static string Run(string command)
     {
         var words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return "";
+        if (words.Length == 0) return "";
         string verb = words[0].ToLowerInvariant(), rest = words.Length > 1 ? words[1].Trim() : "";
         try
         {

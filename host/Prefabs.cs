@@ -50,14 +50,12 @@ public static class Prefabs
     /// <summary>An item template: a Button (with its Image) carrying T, T's fields built; setup sets the rest.</summary>
     public static GameObject Item<T>(string name, Action<T> setup = null, params (string field, int count)[] counts) where T : Component
     {
-        return Build.Asset(() =>
+        return Build.Template<T>(name, item =>
         {
-            var go = Build.Obj(name, null, typeof(Image), typeof(Button));
-            var item = go.AddComponent<T>();
-            Build.Fields(item, counts);
+            item.gameObject.AddComponent<Image>();
+            item.gameObject.AddComponent<Button>();
             setup?.Invoke(item);
-            return go;
-        });
+        }, counts);
     }
 
     /// <summary>A window whose content the code does not hold: a blank panel with a close button.</summary>

@@ -81,7 +81,6 @@ public static class Scenes
         var user = Part<UserInfoView>(v, "userInfo");
         user.gameObject.AddComponent<Image>();
         Build.Click(user.gameObject.AddComponent<Button>(), user.ShowProfile);
-        v.oldBackground = Build.Sprite("oldBackground");
 
         var chat = Chat(null);
         Build.Click(Build.Ui<Button>("btnChat", v.transform), () => chat.gameObject.SetActive(true));
@@ -122,11 +121,7 @@ public static class Scenes
         var v = Build.View<LobbyView>("LobbyView", null, ("roomItem", 0));
         Build.Under(v.panelRooms, v.gridRooms, v.btnCreate, v.btnSearch, v.btnQuickPlay);
         Build.Under(v.panelRoom, v.txtRoomName, v.btnChat, v.btnInvite, v.btnLeave);
-        v.roomItem = Build.Asset(() =>
-        {
-            var b = Build.Ui<Button>("RoomItem", null);
-            return b.gameObject;
-        });
+        v.roomItem = Build.Asset(() => Build.Ui<Button>("RoomItem", null).gameObject);
         v.seats = new PlayerViewBase[8];
         for (int i = 0; i < v.seats.Length; i++)
         {
