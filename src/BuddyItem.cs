@@ -18,11 +18,6 @@ public class BuddyItem : MonoBehaviour
     public string username;
     public BuddyView view;
 
-    void Awake()
-    {
-        Utility.ChangeFrontInObject(gameObject);
-    }
-
     void Start()
     {
         GetComponent<Button>().onClick.AddListener(() =>

@@ -16,7 +16,6 @@ public class DialogView : MonoBehaviour
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
         btnOk.onClick.AddListener(OnOk);
         btnCancel.onClick.AddListener(OnCancel);
     }

@@ -11,11 +11,6 @@ public class HallItem : MonoBehaviour
     public RawImage imgLogo;
     public HallRoomModel model;
 
-    void Awake()
-    {
-        Utility.ChangeFrontInObject(gameObject);
-    }
-
     void Start()
     {
         GetComponent<Button>().onClick.AddListener(() =>

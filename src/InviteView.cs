@@ -24,7 +24,6 @@ public class InviteView : PopupBase
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
         Gate.instance.registerMediator(new InviteMediator(this));
         // The mediator answers with SHOW_INVITE, so ShowData can run before Start.
         Gate.instance.sendNotification(PlayerModel.GET_INVITE_TABLE);

@@ -52,7 +52,6 @@ public class LobbyView : MonoBehaviour, IRoom
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
         Gate.instance.registerMediator(new LobbyMediator(this));
         Singleton<GameManager>.Instance.currentRoom = this;
         chat.player_views = seats;

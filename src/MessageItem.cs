@@ -24,11 +24,6 @@ public class MessageItem : MonoBehaviour
     /// <summary>True for letters that came in this time (not from the cache).</summary>
     public bool isNew;
 
-    void Awake()
-    {
-        Utility.ChangeFrontInObject(gameObject);
-    }
-
     void Start()
     {
         GetComponent<Button>().onClick.AddListener(() =>

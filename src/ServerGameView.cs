@@ -20,7 +20,6 @@ public class ServerGameView : PopupBase
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
         Gate.instance.registerMediator(new ServerGameMediator(this));
     }
 

@@ -11,11 +11,6 @@ public class TopItem : MonoBehaviour
     public Text txtValue;
     public RawImage imgAvatar;
 
-    void Awake()
-    {
-        Utility.ChangeFrontInObject(gameObject);
-    }
-
     public void SetData(string userName, string value, string avatar)
     {
         txtName.text = userName;

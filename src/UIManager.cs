@@ -96,7 +96,6 @@ public class UIManager : Singleton<UIManager>
     public void showWaitting(string text = "", Action callback = null)
     {
         loadingWindow.SetActive(true);
-        loading.gameObject.SetActive(true);
         loading.Show(text, callback);
     }
 
