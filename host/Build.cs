@@ -96,7 +96,7 @@ public static class Build
     public static GameObject Asset(Func<GameObject> build) => Resources.BuildAsset(build);
 
     /// <summary>
-    /// Gives each empty public (or [SerializeField]) field of an engine type an object of its type,
+    /// Gives each empty public field of an engine type an object of its type,
     /// named after the field and parented under the component's object. Arrays and lists get one
     /// element unless counts names another number; a count of 0 leaves a plain field empty (an item
     /// template that the caller sets). Sprite fields get a sprite named after the field.
@@ -107,9 +107,8 @@ public static class Build
         var parent = owner.transform;
         for (var t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
         {
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
-                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 var ft = f.FieldType;
                 var value = f.GetValue(owner);
                 int count = 1;
