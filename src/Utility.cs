@@ -5,19 +5,26 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Sfs2X.Entities.Data;
+using Sfs2X.Util;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// Helpers shared by the whole game: logs, money and time formats, conversions.
+/// Helpers shared by the whole game: logs, the game's font, money and time formats, conversions.
 /// </summary>
 public static class Utility
 {
     /// <summary>
-    /// Where the game has a font of its own, puts it on the object's texts. None is built here,
-    /// so the texts keep theirs.
+    /// The game's font (a blank placeholder: the font asset is not in the project).
     /// </summary>
+    public static Font font = new Font("Game");
+
     public static void ChangeFrontInObject(GameObject obj)
     {
+        foreach (Text text in obj.GetComponentsInChildren<Text>(true))
+        {
+            text.font = font;
+        }
     }
 
     public static void ShowDebugLog(object message)
@@ -112,18 +119,37 @@ public static class Utility
         }
 
         /// <summary>
-        /// Each text value is put as a UTF string (the realtime login's access token); values of
-        /// other types are left out.
+        /// Each value is put with the SFSObject type of its own type; values of other types are
+        /// left out.
         /// </summary>
         public static SFSObject ToSFSObject(Dictionary<string, object> data)
         {
             SFSObject obj = SFSObject.NewInstance();
             foreach (KeyValuePair<string, object> item in data)
             {
-                if (item.Value is string)
-                    obj.PutUtfString(item.Key, (string)item.Value);
-                else
-                    ShowDebugLog("Key :" + item.Key + " missing");
+                string key = item.Key;
+                switch (item.Value)
+                {
+                    case bool v: obj.PutBool(key, v); break;
+                    case byte v: obj.PutByte(key, v); break;
+                    case short v: obj.PutShort(key, v); break;
+                    case int v: obj.PutInt(key, v); break;
+                    case long v: obj.PutLong(key, v); break;
+                    case float v: obj.PutFloat(key, v); break;
+                    case double v: obj.PutDouble(key, v); break;
+                    case string v: obj.PutUtfString(key, v); break;
+                    case bool[] v: obj.PutBoolArray(key, v); break;
+                    case byte[] v: obj.PutByteArray(key, new ByteArray(v)); break;
+                    case short[] v: obj.PutShortArray(key, v); break;
+                    case int[] v: obj.PutIntArray(key, v); break;
+                    case long[] v: obj.PutLongArray(key, v); break;
+                    case float[] v: obj.PutFloatArray(key, v); break;
+                    case double[] v: obj.PutDoubleArray(key, v); break;
+                    case string[] v: obj.PutUtfStringArray(key, v); break;
+                    case ISFSObject v: obj.PutSFSObject(key, v); break;
+                    case ISFSArray v: obj.PutSFSArray(key, v); break;
+                    default: ShowDebugLog("Key :" + key + " missing"); break;
+                }
             }
             return obj;
         }
