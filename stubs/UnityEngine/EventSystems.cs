@@ -7,29 +7,19 @@ namespace UnityEngine.EventSystems
         public bool IsDestroyed() { return this == null; }
     }
 
-    public class EventSystem : UIBehaviour
+    public class EventSystem : UIBehaviour { }
+
+    public class PointerEventData
     {
-        public static EventSystem current { get; set; }
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
-
-    public interface IEventSystemHandler { }
-
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IDropHandler : IEventSystemHandler
+    public interface IDropHandler
     {
         void OnDrop(PointerEventData eventData);
     }

@@ -26,12 +26,12 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
             return Player.Clone(original, null);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             return Player.Clone(original, position);
         }
@@ -45,13 +45,12 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        /// <summary>The first object or component of type T on an active scene object.</summary>
+        /// <summary>The first component of type T on an active scene object.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in Player.Live())
             {
                 if (!go.activeInHierarchy) continue;
-                if (go is T g) return g;
                 foreach (Component c in go.components)
                     if (c is T t) return t;
             }
@@ -65,8 +64,6 @@ namespace UnityEngine
         internal bool isAsset, dontDestroyOnLoad;
         bool m_Active = true;
         readonly RectTransform m_Transform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, Player.InAssetScope)
         {
@@ -148,22 +145,13 @@ namespace UnityEngine
             foreach (Transform child in m_Transform.children) child.gameObject.Collect(list, includeInactive);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
         public void SendMessage(string methodName, object value) { Player.SendMessage(this, methodName, value); }
 
-        /// <summary>Active scene object by name, or by a path of names joined by '/'.</summary>
+        /// <summary>Active scene object by name.</summary>
         public static GameObject Find(string name)
         {
-            string[] path = name.Trim('/').Split('/');
             foreach (GameObject go in Player.Live())
-            {
-                if (!go.activeInHierarchy) continue;
-                Transform t = go.transform;
-                int i = path.Length - 1;
-                while (i >= 0 && t != null && t.name == path[i]) { t = t.parent; i--; }
-                if (i < 0 && (!name.StartsWith("/") || t == null)) return go;
-            }
+                if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
     }
@@ -177,14 +165,8 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -213,15 +195,14 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine, null); }
 
         /// <summary>Starts the named method (private too) as a coroutine, so StopCoroutine(name) can stop it.</summary>
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName, object value)
         {
-            var method = Player.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            var routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
+            var method = Player.FindMethod(GetType(), methodName, 1);
+            var routine = (IEnumerator)method.Invoke(this, new[] { value });
             return Player.StartCoroutine(this, routine, methodName);
         }
 
         public void StopCoroutine(string methodName) { Player.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
     }
 
@@ -233,7 +214,7 @@ namespace UnityEngine
         [SerializeField] Vector3 m_LocalEulerAngles;
         [SerializeField] Vector3 m_LocalScale = Vector3.one;
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_Parent; } }
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -295,17 +276,8 @@ namespace UnityEngine
             m_Parent.children.Add(this);
         }
 
-        /// <summary>Direct child by name, or a path of child names joined by '/'; inactive ones too.</summary>
-        public Transform Find(string name)
-        {
-            Transform t = this;
-            foreach (string part in name.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
+        /// <summary>Direct child by name; inactive ones too.</summary>
+        public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name); }
 
         public Transform FindChild(string name) { return Find(name); }
 

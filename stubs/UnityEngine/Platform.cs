@@ -3,7 +3,6 @@
 // reports, resources).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -17,7 +16,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     /// <summary>HTTP GET, or POST of a WWWForm; the request runs in the background and is polled through isDone.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<(byte[] body, string error)> task;
@@ -63,8 +62,6 @@ namespace UnityEngine
                 return t;
             }
         }
-
-        public void Dispose() { }
     }
 
     public class WWWForm
@@ -72,7 +69,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 
         /// <summary>application/x-www-form-urlencoded, UTF-8.</summary>
         internal HttpContent Content() { return new FormUrlEncodedContent(fields); }
@@ -82,7 +78,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static string filePath;
-        static Dictionary<string, object> data;
+        static Dictionary<string, string> data;
 
         public static string FilePath
         {
@@ -94,18 +90,16 @@ namespace UnityEngine
             }
         }
 
-        static Dictionary<string, object> Data
+        static Dictionary<string, string> Data
         {
             get
             {
                 if (data != null) return data;
-                data = new Dictionary<string, object>();
+                data = new Dictionary<string, string>();
                 if (File.Exists(FilePath))
                     using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(FilePath)))
                         foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                            data[p.Name] = p.Value.ValueKind == JsonValueKind.Number
-                                ? (p.Value.TryGetInt32(out int i) ? i : (object)p.Value.GetSingle())
-                                : p.Value.ToString();
+                            data[p.Name] = p.Value.ToString();
                 return data;
             }
         }
@@ -115,7 +109,7 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
         {
-            return Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+            return Data.TryGetValue(key, out string v) ? v : defaultValue;
         }
 
         public static void SetString(string key, string value)
@@ -143,7 +137,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer,
+        OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer,
         WP8Player, WSAPlayerX86, WSAPlayerX64, WSAPlayerARM
     }
 
@@ -197,7 +191,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32
+        Return = 13, Escape = 27
     }
 
     public static class Input
@@ -248,8 +242,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture
@@ -330,14 +324,10 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
     }
 
-    public sealed class GUILayoutOption
-    {
-        internal GUILayoutOption() { }
-    }
+    public sealed class GUILayoutOption { }
 
     /// <summary>Records what OnGUI draws into Drawn ("label: TEXT", "button: TEXT"); Press makes a button report a click.</summary>
     public static class GUILayout

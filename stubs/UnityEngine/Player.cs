@@ -105,24 +105,23 @@ namespace UnityEngine
             return methods[key] = found;
         }
 
-        static object Invoke(Component c, MethodInfo m, object[] args)
+        static void Invoke(Component c, MethodInfo m, object[] args)
         {
             try
             {
-                return m.Invoke(c, args);
+                m.Invoke(c, args);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
-                return null;
             }
         }
 
         static void Call(Component c, string name)
         {
-            if (!(c is MonoBehaviour b)) return;
+            if (!(c is MonoBehaviour)) return;
             MethodInfo m = FindMethod(c.GetType(), name, 0);
-            if (m != null && Invoke(c, m, null) is IEnumerator routine) StartCoroutine(b, routine, null);
+            if (m != null) Invoke(c, m, null);
         }
 
         /// <summary>Awake (once) and OnEnable for a component on an object that is active in hierarchy.</summary>
@@ -226,7 +225,7 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj)
         {
-            if (obj != null && !(obj is Transform)) destroyQueue.Add(obj);
+            if (obj != null) destroyQueue.Add(obj);
         }
 
         static void ProcessDestroys()
@@ -245,7 +244,6 @@ namespace UnityEngine
                     foreach (Coroutine co in coroutines)
                         if (co.owner == c) co.done = true;
                 }
-                else o.destroyed = true;
             }
         }
 
@@ -284,18 +282,17 @@ namespace UnityEngine
             t.m_Parent = null;
         }
 
-        internal static void DestroyRoots(bool all)
+        internal static void DestroyRoots()
         {
             foreach (GameObject root in Roots)
-                if (all || !root.dontDestroyOnLoad) QueueDestroy(root);
+                if (!root.dontDestroyOnLoad) QueueDestroy(root);
             ProcessDestroys();
         }
 
         // ---- Instantiate ----
 
-        internal static T Clone<T>(T original, Vector3? position) where T : Object
+        internal static GameObject Clone(GameObject src, Vector3? position)
         {
-            GameObject src = original as GameObject ?? ((Component)(object)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component, Component)>();
             GameObject copy = CloneTree(src, map, pairs, InAssetScope);
@@ -311,7 +308,7 @@ namespace UnityEngine
                 Register(copy);
                 if (copy.activeSelf) Activate(copy);
             }
-            return (T)map[original];
+            return copy;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, List<(Component, Component)> pairs, bool asset)
@@ -413,8 +410,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, methodName = methodName };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, methodName = methodName, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
@@ -428,41 +424,26 @@ namespace UnityEngine
 
         static void Step(Coroutine co)
         {
-            while (true)
+            bool more;
+            try
             {
-                IEnumerator e = co.stack.Peek();
-                bool more;
-                try
-                {
-                    more = e.MoveNext();
-                }
-                catch (Exception ex)
-                {
-                    Debug.LogException(ex);
-                    co.done = true;
-                    return;
-                }
-                if (co.done) return;
-                if (!more)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0)
-                    {
-                        co.done = true;
-                        return;
-                    }
-                    continue;
-                }
-                if (e.Current is IEnumerator inner)
-                {
-                    co.stack.Push(inner);
-                    continue;
-                }
-                co.wait = e.Current;
-                co.frame = frameCount;
-                if (co.wait is WaitForSeconds w) co.resumeAt = Time.now + w.seconds;
+                more = co.routine.MoveNext();
+            }
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+                co.done = true;
                 return;
             }
+            if (co.done) return;
+            if (!more)
+            {
+                co.done = true;
+                return;
+            }
+            co.wait = co.routine.Current;
+            co.frame = frameCount;
+            if (co.wait is WaitForSeconds w) co.resumeAt = Time.now + w.seconds;
         }
 
         static bool Ready(Coroutine co)
@@ -471,7 +452,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.now >= co.resumeAt;
                 case WWW www: return www.isDone;
-                case Coroutine other: return other.done;
                 default: return true;
             }
         }
@@ -488,19 +468,17 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string methodName;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object wait;
         internal int frame;
         internal double resumeAt;

@@ -28,7 +28,7 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
                 return;
             }
-            Player.DestroyRoots(false);
+            Player.DestroyRoots();
             build();
         }
     }

@@ -24,14 +24,6 @@ namespace UnityEngine.Events
             if (!sealedList) persistent++;
         }
 
-        protected void Remove(Delegate d)
-        {
-            int i = calls.LastIndexOf(d);
-            if (i < 0) return;
-            calls.RemoveAt(i);
-            if (i < persistent) persistent--;
-        }
-
         internal void Seal() { sealedList = true; }
 
         /// <summary>A new event with the persistent listeners; those on a copied object point at its copy.</summary>
@@ -49,7 +41,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke()
         {
             foreach (UnityAction a in calls.ToArray()) a();
@@ -60,7 +51,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> a in calls.ToArray()) a(arg0);
@@ -78,9 +68,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
         [SerializeField] Font m_Font;
@@ -88,19 +76,18 @@ namespace UnityEngine.UI
 
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public Font font { get { return m_Font; } set { m_Font = value; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
         /// <summary>Estimated as half the font size per character.</summary>
         public float preferredWidth { get { return m_Text.Length * m_FontSize * 0.5f; } }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] Sprite m_Sprite;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] Texture m_Texture;
 
@@ -128,7 +115,7 @@ namespace UnityEngine.UI
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
     }
 
     public class Toggle : Selectable
@@ -182,8 +169,8 @@ namespace UnityEngine.UI
             }
         }
 
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public OnChangeEvent onValueChange { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
+        public OnChangeEvent onValueChange { get { return m_OnValueChanged; } }
     }
 
     public class Dropdown : Selectable
@@ -192,12 +179,10 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] string m_Text;
-            [SerializeField] Sprite m_Image;
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
+            public string text { get { return m_Text; } }
         }
 
         [Serializable]
@@ -207,8 +192,8 @@ namespace UnityEngine.UI
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public List<OptionData> options { get { return m_Options; } }
+        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
         /// <summary>Clamped to the options; fires onValueChanged when it changes (ignored with no options).</summary>
         public int value
@@ -231,7 +216,7 @@ namespace UnityEngine.UI
         [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0, 1);
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
 
         /// <summary>(0,1) is the top, (0,0) the bottom. Fires onValueChanged when it changes.</summary>
         public Vector2 normalizedPosition
@@ -257,7 +242,7 @@ namespace UnityEngine.UI
         [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
@@ -277,18 +262,14 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, MinSize }
 
         [SerializeField] FitMode m_HorizontalFit;
-        [SerializeField] FitMode m_VerticalFit;
 
         public FitMode horizontalFit { get { return m_HorizontalFit; } set { m_HorizontalFit = value; } }
-        public FitMode verticalFit { get { return m_VerticalFit; } set { m_VerticalFit = value; } }
     }
 
-    public abstract class LayoutGroup : UIBehaviour { }
-
-    public class GridLayoutGroup : LayoutGroup
+    public class GridLayoutGroup : UIBehaviour
     {
         [SerializeField] Vector2 m_CellSize = new Vector2(100, 100);
         [SerializeField] Vector2 m_Spacing;
