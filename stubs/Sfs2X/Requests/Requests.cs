@@ -27,18 +27,14 @@ namespace Sfs2X.Requests
         }
     }
 
-    /// <summary>To the given room, or else the last joined one.</summary>
+    /// <summary>To the last joined room.</summary>
     public class PublicMessageRequest : IRequest
     {
         readonly string message;
-        readonly Room room;
-        public PublicMessageRequest(string message, ISFSObject parameters = null, Room targetRoom = null)
-        {
-            this.message = message; room = targetRoom;
-        }
+        public PublicMessageRequest(string message) { this.message = message; }
         public JObject Message(SmartFox sfs)
         {
-            return new JObject { { "t", "pubmsg" }, { "msg", message }, { "room", RoomId(room ?? sfs.LastJoinedRoom) } };
+            return new JObject { { "t", "pubmsg" }, { "msg", message }, { "room", RoomId(sfs.LastJoinedRoom) } };
         }
         internal static int RoomId(Room r) { return r == null ? -1 : r.Id; }
     }
@@ -47,11 +43,10 @@ namespace Sfs2X.Requests
     public class JoinRoomRequest : IRequest
     {
         readonly object id;
-        readonly string pass;
-        public JoinRoomRequest(object id, string pass = null) { this.id = id; this.pass = pass; }
+        public JoinRoomRequest(object id) { this.id = id; }
         public JObject Message(SmartFox sfs)
         {
-            return new JObject { { "t", "join" }, { "room", JToken.FromObject(id) }, { "pass", pass } };
+            return new JObject { { "t", "join" }, { "room", JToken.FromObject(id) } };
         }
     }
 
@@ -59,7 +54,7 @@ namespace Sfs2X.Requests
     public class LeaveRoomRequest : IRequest
     {
         readonly Room room;
-        public LeaveRoomRequest(Room room = null) { this.room = room; }
+        public LeaveRoomRequest(Room room) { this.room = room; }
         public JObject Message(SmartFox sfs)
         {
             return new JObject { { "t", "leave" }, { "room", PublicMessageRequest.RoomId(room ?? sfs.LastJoinedRoom) } };
