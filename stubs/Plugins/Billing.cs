@@ -1,11 +1,10 @@
 // Stand-in for the billing/SMS plug-in (cross-store in-app purchases and the SMS composer), a billing
 // stand-in holding only what the game calls. Init connects successfully; every purchase is answered
-// unpaid (BillingResult.isSuccess false on the Android path, IOSStoreKitResult failed on iPhone);
+// unpaid (BillingResult.isSuccess false, through the Android store: the platform is never iPhone);
 // IsProductPurchased is false. Only a test may set UM_InAppPurchaseManager.TestAnswersPaid to have
 // purchases answered paid; no run or setting touches it. The SMS composer prints "SMS to NUMBER: TEXT".
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 #pragma warning disable CS0067 // store events the game subscribes to but that nothing here raises
 
@@ -62,12 +61,8 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 
     public bool IsProductPurchased(string id) { return false; }
 
-    /// <summary>Answers at once through the store of the platform: iPhone's, else Android's.</summary>
-    public void Purchase(string id)
-    {
-        if (Application.platform == RuntimePlatform.IPhonePlayer) IOSInAppPurchaseManager.Answer(id, TestAnswersPaid);
-        else AndroidInAppPurchaseManager.Answer(id, TestAnswersPaid);
-    }
+    /// <summary>Answers at once through the Android store (the platform is never iPhone here).</summary>
+    public void Purchase(string id) { AndroidInAppPurchaseManager.Answer(id, TestAnswersPaid); }
 }
 
 public class UM_Composer : SA_Singleton<UM_Composer>
@@ -113,8 +108,8 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
         if (paid)
         {
             long time = DateTime.UtcNow.Ticks;
-            result.purchase = new GooglePurchaseTemplate { SKU = sku, orderId = "TEST." + time, token = "test-token", signature = "test",
-                time = time, originalJson = "{\"orderId\":\"TEST." + time + "\",\"productId\":\"" + sku + "\",\"purchaseToken\":\"test-token\"}" };
+            result.purchase = new GooglePurchaseTemplate { signature = "test",
+                originalJson = "{\"orderId\":\"TEST." + time + "\",\"productId\":\"" + sku + "\",\"purchaseToken\":\"test-token\"}" };
         }
         if (ActionProductPurchased != null) ActionProductPurchased(result);
     }
@@ -124,28 +119,19 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 public class ISN_Error
 {
-    public ISN_Error(int code, string description) { Code = code; Description = description; }
-    public int Code { get; private set; }
-    public string Description { get; private set; }
+    public int Code { get; }
+    public string Description { get; }
 }
 
 public class ISN_Result
 {
-    public ISN_Result(bool succeeded, ISN_Error error = null) { IsSucceeded = succeeded; Error = error; }
-    public bool IsSucceeded { get; private set; }
-    public ISN_Error Error { get; private set; }
+    public bool IsSucceeded { get; }
+    public ISN_Error Error { get; }
 }
 
 public class IOSStoreKitResult : ISN_Result
 {
-    public IOSStoreKitResult(string productIdentifier, bool succeeded)
-        : base(succeeded, succeeded ? null : new ISN_Error(2, "Payment failed"))
-    {
-        ProductIdentifier = productIdentifier;
-        Receipt = succeeded ? "test-receipt" : string.Empty;
-    }
-    public string ProductIdentifier { get; private set; }
-    public string Receipt { get; private set; }
+    public string Receipt { get; }
 }
 
 public class IOSStoreKitVerificationResponse
@@ -161,11 +147,6 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
     public static event Action<IOSStoreKitVerificationResponse> OnVerificationComplete;
 
     public List<string> Products = new List<string>();
-
-    internal static void Answer(string id, bool paid)
-    {
-        if (OnTransactionComplete != null) OnTransactionComplete(new IOSStoreKitResult(id, paid));
-    }
 }
 
 // Windows Phone store

@@ -27,24 +27,24 @@ namespace Facebook.Unity
         class LoginResult : ILoginResult
         {
             public bool Cancelled { get; set; }
-            public string Error { get; set; }
+            public string Error { get; }
             public AccessToken AccessToken { get; set; }
         }
 
         public static bool IsInitialized { get; private set; }
 
-        public static void Init(InitDelegate onInitComplete = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
-            if (onInitComplete != null) onInitComplete();
+            onInitComplete();
         }
 
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             string token = Environment.GetEnvironmentVariable("FB_ACCESS_TOKEN");
             var result = string.IsNullOrEmpty(token) ? new LoginResult { Cancelled = true }
                 : new LoginResult { AccessToken = new AccessToken(token) };
-            if (callback != null) callback(result);
+            callback(result);
         }
     }
 }

@@ -9,15 +9,15 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInOutBack }
+    public enum EaseType { linear }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, loop }
 
     string kind;
     Hashtable args;
     LoopType loopType;
     float launchTime, beginTime, delay, duration;
-    bool running, forward = true;
+    bool running;
     Vector3 from, to;
 
     public static Hashtable Hash(params object[] args)
@@ -30,7 +30,7 @@ public class iTween : MonoBehaviour
     /// <summary>To "position", or to "x"/"y"/"z" with the other axes kept; local with "islocal".</summary>
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, "move", args); }
 
-    /// <summary>By "amount" or "x"/"y"/"z" full turns (times 360 degrees) of the local angles.</summary>
+    /// <summary>By "x"/"y"/"z" full turns (times 360 degrees) of the local angles.</summary>
     public static void RotateBy(GameObject target, Hashtable args) { Launch(target, "rotate", args); }
 
     /// <summary>To "scale", or to "x"/"y"/"z" with the other axes kept.</summary>
@@ -38,16 +38,12 @@ public class iTween : MonoBehaviour
 
     static void Launch(GameObject target, string kind, Hashtable args)
     {
-        var clean = new Hashtable();
-        foreach (DictionaryEntry e in args) clean[e.Key.ToString().ToLowerInvariant()] = e.Value;
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
-        tween.args = clean;
+        tween.args = args;
         tween.launchTime = Time.time;
         tween.delay = tween.Number("delay", 0);
-        object loop = clean["looptype"];
-        tween.loopType = loop is LoopType l ? l
-            : Enum.TryParse(loop?.ToString(), true, out LoopType parsed) ? parsed : LoopType.none;
+        tween.loopType = Enum.TryParse(args["looptype"]?.ToString(), out LoopType parsed) ? parsed : LoopType.none;
     }
 
     float Number(string key, float otherwise)
@@ -82,11 +78,7 @@ public class iTween : MonoBehaviour
 
     Vector3 Target(Vector3 start)
     {
-        if (kind == "rotate")
-        {
-            Vector3 amount = args["amount"] is Vector3 a ? a : new Vector3(Number("x", 0), Number("y", 0), Number("z", 0));
-            return start + amount * 360;
-        }
+        if (kind == "rotate") return start + new Vector3(Number("x", 0), Number("y", 0), Number("z", 0)) * 360;
         string whole = kind == "move" ? "position" : "scale";
         if (args[whole] is Vector3 v) return v;
         return new Vector3(Number("x", start.x), Number("y", start.y), Number("z", start.z));
@@ -118,20 +110,16 @@ public class iTween : MonoBehaviour
         float p = duration <= 0 ? 1 : (Time.time - beginTime) / duration;
         if (p < 1)
         {
-            Apply(Vector3.Lerp(from, to, forward ? p : 1 - p));
+            Apply(Vector3.Lerp(from, to, p));
             return;
         }
-        Apply(forward ? to : from);
+        Apply(to);
         if (loopType == LoopType.none)
         {
             enabled = false;
             Destroy(this);
         }
-        else
-        {
-            if (loopType == LoopType.pingPong) forward = !forward;
-            beginTime = Time.time;
-        }
+        else beginTime = Time.time;
         if (args["oncomplete"] is string method)
             (args["oncompletetarget"] as GameObject ?? gameObject).SendMessage(method, args["oncompleteparams"]);
     }
