@@ -235,6 +235,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(message); }
+        public static void LogWarning(object message) { Console.Out.WriteLine(message); }
         public static void LogError(object message) { Console.Out.WriteLine(message); }
         public static void LogException(Exception exception) { Console.Out.WriteLine(exception); }
     }

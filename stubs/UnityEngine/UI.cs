@@ -156,7 +156,7 @@ namespace UnityEngine.UI
         [SerializeField] string m_Text = "";
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        /// <summary>Fires onValueChange when the text changes.</summary>
+        /// <summary>Fires onValueChanged when the text changes.</summary>
         public string text
         {
             get { return m_Text; }
@@ -169,6 +169,7 @@ namespace UnityEngine.UI
             }
         }
 
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
         public OnChangeEvent onValueChange { get { return m_OnValueChanged; } }
     }
 

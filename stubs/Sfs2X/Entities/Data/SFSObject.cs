@@ -21,6 +21,8 @@ namespace Sfs2X.Entities.Data
 
         public string[] GetKeys() { return data.Keys.ToArray(); }
         public bool ContainsKey(string key) { return data.ContainsKey(key); }
+        public bool IsNull(string key) { return GetValue(key) == null; }
+        public int Size() { return data.Count; }
 
         public void PutBool(string key, bool val) { Set(key, val); }
         public void PutByte(string key, byte val) { Set(key, val); }
@@ -43,11 +45,21 @@ namespace Sfs2X.Entities.Data
 
         public bool GetBool(string key) { return Get<bool>(key); }
         public byte GetByte(string key) { return Get<byte>(key); }
+        public short GetShort(string key) { return Get<short>(key); }
         public int GetInt(string key) { return Get<int>(key); }
         public long GetLong(string key) { return Get<long>(key); }
+        public float GetFloat(string key) { return Get<float>(key); }
+        public double GetDouble(string key) { return Get<double>(key); }
         public string GetUtfString(string key) { return Get<string>(key); }
+        public bool[] GetBoolArray(string key) { return Get<bool[]>(key); }
+        public ByteArray GetByteArray(string key) { return Get<ByteArray>(key); }
+        public short[] GetShortArray(string key) { return Get<short[]>(key); }
         public int[] GetIntArray(string key) { return Get<int[]>(key); }
         public long[] GetLongArray(string key) { return Get<long[]>(key); }
+        public float[] GetFloatArray(string key) { return Get<float[]>(key); }
+        public double[] GetDoubleArray(string key) { return Get<double[]>(key); }
+        public string[] GetUtfStringArray(string key) { return Get<string[]>(key); }
+        public ISFSObject GetSFSObject(string key) { return Get<ISFSObject>(key); }
         public ISFSArray GetSFSArray(string key) { return Get<ISFSArray>(key); }
 
         public override string ToString() { return Core.Wire.ToJson(this); }
