@@ -35,6 +35,7 @@ public class Store
     public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
     public readonly List<Letter> Mail = new List<Letter>();
     public readonly HashSet<string> UsedCards = new HashSet<string>();
+    public readonly List<string> Feedback = new List<string>();
     readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
     readonly Dictionary<string, string> socials = new Dictionary<string, string>();
     // Letter ids start from the run's start time, so a letter cached by the client never shares an id

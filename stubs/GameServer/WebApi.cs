@@ -64,9 +64,14 @@ public class WebApi
             ["transfer"] = Transfer,
             ["get_money_exchange_rate"] = r => Ok(new JsonObject { ["ip_to_xu"] = s.Data["ipToXu"].DeepClone() }),
             ["money_exchange"] = MoneyExchange,
-            ["send_fieldback"] = r => Auth(r) == null ? Fail(BadSession)
-                : string.IsNullOrEmpty(r["subject"]) || string.IsNullOrEmpty(r["content"]) ? Fail("Tiêu đề và nội dung không được để trống!")
-                : Ok(null, "Đã nhận góp ý"),
+            ["send_fieldback"] = r =>
+            {
+                User user = Auth(r);
+                if (user == null) return Fail(BadSession);
+                if (string.IsNullOrEmpty(r["subject"]) || string.IsNullOrEmpty(r["content"])) return Fail("Tiêu đề và nội dung không được để trống!");
+                lock (s.Lock) s.Feedback.Add(user.Name + ": " + r["subject"] + ": " + r["content"]);
+                return Ok(null, "Đã nhận góp ý");
+            },
             ["push_registration_id"] = r => Auth(r) == null ? Fail(BadSession)
                 : string.IsNullOrEmpty(r["reg_id"]) ? Fail("Thiếu reg_id!") : Ok(null, "Đã đăng ký"),
             ["mail_inbox"] = r => Letters(r, true), ["mail_sent"] = r => Letters(r, false), ["mail_send"] = MailSend,
