@@ -48,10 +48,10 @@ public static class Host
         return new ApiServerModel { host = hostPort.Substring(0, colon), port = hostPort.Substring(colon + 1) };
     }
 
-    /// <summary>Loads "Login", where the game starts, and runs two frames, so its objects have started.</summary>
-    public static void Start()
+    /// <summary>Loads the first scene ("Login", where the game starts) and runs two frames, so its objects have started.</summary>
+    public static void Start(string scene = "Login")
     {
-        SceneManager.LoadScene("Login");
+        SceneManager.LoadScene(scene);
         Frame();
         Frame();
     }

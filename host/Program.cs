@@ -5,14 +5,14 @@ using UnityEngine;
 
 /// <summary>
 /// The start: `dotnet run --project host [--api HOST:PORT] [--server HOST:PORT] [--prefs FILE]
-/// [--screen WxH]`. Loads "Login", runs frames in real time and executes one command a line from
+/// [--screen WxH] [--scene NAME]`. Loads the scene (default "Login"), runs frames in real time and executes one command a line from
 /// standard input between frames; ends on `quit`, Application.Quit, or the end of the input.
 /// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
-        string api = "127.0.0.1:8080", server = "127.0.0.1:9933", prefs = "prefs.json", screen = "960x640";
+        string api = "127.0.0.1:8080", server = "127.0.0.1:9933", prefs = "prefs.json", screen = "960x640", scene = "Login";
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             switch (args[i])
@@ -21,8 +21,9 @@ public static class Program
                 case "--server": server = args[i + 1]; break;
                 case "--prefs": prefs = args[i + 1]; break;
                 case "--screen": screen = args[i + 1]; break;
+                case "--scene": scene = args[i + 1]; break;
                 default:
-                    Console.Error.WriteLine("usage: host [--api HOST:PORT] [--server HOST:PORT] [--prefs FILE] [--screen WxH]");
+                    Console.Error.WriteLine("usage: host [--api HOST:PORT] [--server HOST:PORT] [--prefs FILE] [--screen WxH] [--scene NAME]");
                     return 2;
             }
         }
@@ -37,7 +38,7 @@ public static class Program
             lines.CompleteAdding();
         }) { IsBackground = true }.Start();
 
-        Host.Start();
+        Host.Start(scene);
         while (!Application.QuitRequested)
         {
             if (lines.TryTake(out var command))

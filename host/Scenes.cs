@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The scenes, built as Unity's scene files would hold them: "Login" (with the objects that live
-/// across scenes), "Register", "Hall" and "Lobby".
+/// across scenes), "Register", "Hall", "Lobby" and "Test" (the test script).
 /// </summary>
 public static class Scenes
 {
@@ -15,13 +15,16 @@ public static class Scenes
         SceneManager.Register("Register", RegisterScene);
         SceneManager.Register("Hall", Hall);
         SceneManager.Register("Lobby", Lobby);
+        SceneManager.Register("Test", () => { Framework(); Build.Obj("test", null, typeof(test)); });
     }
 
     /// <summary>The objects that live across scenes (they mark themselves DontDestroyOnLoad); made once.</summary>
     public static void Framework()
     {
         if (Object.FindObjectOfType<GameManager>() != null) return;
-        Build.Obj("GameManager", null, typeof(GameManager));
+        // The device's push service is not here: its token comes from PUSH_DEVICE_TOKEN (unset, none).
+        Build.Obj("GameManager", null, typeof(GameManager)).GetComponent<GameManager>().deviceToken =
+            System.Environment.GetEnvironmentVariable("PUSH_DEVICE_TOKEN") ?? string.Empty;
         Build.Obj("NetworkEngine", null, typeof(NetworkEngine));
         Build.Obj("UIManager", null, typeof(UIManager));
     }

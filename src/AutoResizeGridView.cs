@@ -38,7 +38,7 @@ public class AutoResizeGridView : MonoBehaviour
 
     void ResizeWitdhSpace()
     {
-        if (Camera.main.aspect > width / height)
+        if (Camera.main.aspect > (float)width / height)
         {
             Vector2 spacing = this.gameObject.GetComponent<UnityEngine.UI.GridLayoutGroup>().spacing;
             // The extra aspect beyond 1.5 scales the spacing, e.g. 16:9 ≈ 1.778 gives 0.278, so
@@ -51,7 +51,7 @@ public class AutoResizeGridView : MonoBehaviour
 
     void ResizeWidthSize()
     {
-        if (Camera.main.aspect > width / height)
+        if (Camera.main.aspect > (float)width / height)
         {
             Vector2 cellsize = this.gameObject.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize;
             // The extra aspect is taken relative to 1.5, e.g. 16:9 gives 0.278 / 1.5 ≈ 0.185, so

@@ -48,6 +48,8 @@ public class BuddyManager : ManagerSingleton<BuddyManager>
         ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_BUDDY_ADD, form, (isDone, response, json) =>
         {
             UIManager.Instance.ShowMessage(isDone ? json[ServerWeb.MSG].ToString() : "Có lỗi xảy ra. Vui lòng thử lại sau!");
+            if (isDone && json[ServerWeb.STATUS].ToString() == "1")
+                Gate.instance.sendNotification(BuddyMediator.GET_REQUEST_FRIEND);
         });
     }
 }

@@ -126,6 +126,9 @@ public class MessageView : PopupBase {
 
     void DeleteMessage()
     {
+        input_to_user.text = string.Empty;
+        input_subject.text = string.Empty;
+        input_content.text = string.Empty;
     }
 
     /// <summary>

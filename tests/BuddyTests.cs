@@ -38,6 +38,7 @@ public class BuddyTests : GameTest
         Shows("txtName \"carol\"", "ui_buddy/uiListRequest");
         Do("wait 0.1", "click ui_buddy/uiListRequest/gvRequestFriend/BuddyItem(Clone)");
         Shows("Bạn và carol đã là bạn bè", "ui_dialog");
+        Shows("btnGetListRequest [button] \"Yêu cầu kết bạn (0)\"", "ui_buddy");
         Do("click ui_dialog/btnOk", "click ui_buddy/btnGetAllFriend");
         Shows("Danh sách bạn bè (2)", "ui_buddy");
 

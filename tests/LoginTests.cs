@@ -3,7 +3,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Fields;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class LoginTests : GameTest
@@ -112,16 +111,17 @@ public class LoginTests : GameTest
         {
             Host.Start();
             Assert.Contains("Device token empty", Log());
-            // A push service hands the token over before the game starts.
+            Environment.SetEnvironmentVariable("PUSH_DEVICE_TOKEN", "push-token-1");
             Setup();
-            SceneManager.LoadScene("Login");
-            Host.Frame();
-            Singleton<GameManager>.Instance.deviceToken = "push-token-1";
-            Host.Frame();
+            Host.Start();
             Assert.True(Until(() => Log().Contains("POST /push_registration_id")), Log());
             Assert.Contains("reg_id=push-token-1", Log());
         }
-        finally { Console.SetOut(console); }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("PUSH_DEVICE_TOKEN", null);
+        }
     }
 
     [Fact]

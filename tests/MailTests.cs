@@ -55,6 +55,9 @@ public class MailTests : GameTest
         Do("click ui_dialog/btnOk", "type ui_mail/ui[2]/input_content Thư", "click ui_mail/ui[2]/btnSend");
         Shows("Không thể gửi thư cho chính mình!", "ui_dialog");
         Do("click ui_dialog/btnOk", "type ui_mail/ui[2]/input_to_user alice", "click ui_mail/ui[2]/btnXoa", "wait 1");
-        Assert.Contains("input_to_user [input \"alice\"]", Show("ui_mail/ui[2]"));
+        Shows("input_to_user [input \"\"]", "ui_mail/ui[2]");
+        Assert.Contains("input_subject [input \"\"]", Show("ui_mail/ui[2]"));
+        Assert.Contains("input_content [input \"\"]", Show("ui_mail/ui[2]"));
+        lock (Server.Store.Lock) Assert.DoesNotContain(Server.Store.Mail, letter => letter.Subject == "Chào");
     }
 }

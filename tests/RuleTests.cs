@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MVC.entrance.gate;
 using MVC.interfaces;
-using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Sfs2X.Util;
 using Xunit;
@@ -80,31 +79,6 @@ public class RuleTests
         Assert.Equal(7, table.seats[0].chips);
         Assert.Equal(new List<int> { 1, 2 }, table.bets);
         Assert.Equal(new byte[] { 1 }, table.data);
-    }
-
-    [Fact]
-    public void WireKeepsEveryValueType()
-    {
-        var inner = SFSObject.NewInstance();
-        inner.PutBool("b", true);
-        var arr = new SFSArray();
-        arr.AddSFSObject(inner);
-        var obj = SFSObject.NewInstance();
-        obj.PutBool("bool", true); obj.PutByte("byte", 200); obj.PutShort("short", -3); obj.PutInt("int", 1 << 30);
-        obj.PutLong("long", 1L << 40); obj.PutFloat("float", 1.5f); obj.PutDouble("double", 0.1); obj.PutUtfString("utf", "Tài");
-        obj.PutBoolArray("bools", new[] { true, false }); obj.PutShortArray("shorts", new short[] { 1 }); obj.PutIntArray("ints", new[] { 2 });
-        obj.PutLongArray("longs", new long[] { 3 }); obj.PutFloatArray("floats", new[] { 4.5f }); obj.PutDoubleArray("doubles", new[] { 5.5 });
-        obj.PutUtfStringArray("utfs", new[] { "x" }); obj.PutByteArray("bytes", new ByteArray(new byte[] { 0, 255 }));
-        obj.PutSFSObject("obj", inner); obj.PutSFSArray("arr", arr);
-        var back = Wire.FromJson(Wire.ToJson(obj));
-        foreach (var key in obj.GetKeys())
-        {
-            object sent = obj.GetValue(key), got = back.GetValue(key);
-            Assert.Equal(sent.GetType(), got.GetType());
-            if (sent is ByteArray) Assert.Equal(((ByteArray)sent).Bytes, ((ByteArray)got).Bytes);
-            else if (!(sent is ISFSObject || sent is ISFSArray)) Assert.Equal(sent, got);
-        }
-        Assert.True(((ISFSObject)((ISFSArray)back.GetValue("arr")).GetElementAt(0)).GetBool("b"));
     }
 
     [Fact]

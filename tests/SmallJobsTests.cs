@@ -100,8 +100,11 @@ public class SmallJobsTests : GameTest
     [Fact]
     public void WideScreenResizesGridsAndSmallPartsDoTheirWork()
     {
-        Host.Setup("127.0.0.1:" + Server.HttpPort, "127.0.0.1:" + Server.TcpPort, Prefs, 1280, 640);
+        Host.Setup("127.0.0.1:" + Server.HttpPort, "127.0.0.1:" + Server.TcpPort, Prefs, 800, 640);
         LogIn();
+        Assert.Contains("gridParent [grid cell 160x200 spacing 20,20]", Show("HallView"));
+        Host.Setup("127.0.0.1:" + Server.HttpPort, "127.0.0.1:" + Server.TcpPort, Prefs, 1280, 640);
+        Host.Start(); // the saved log-in
         Shows("gridParent [grid cell 160x200 spacing 30,20]", "HallView");
         Shows("btnRank [button]", "HallView");
         Do("click HallView/slot_btnRank/btnRank");
@@ -109,7 +112,7 @@ public class SmallJobsTests : GameTest
         Printed(() => Do("drop DragDrop"), "PointerEventData");
         Assert.Equal((1280, 640), (UniWebViewHelper.screenWidth, UniWebViewHelper.screenHeight));
         Assert.False(SA_Singleton<UM_InAppPurchaseManager>.Instance.IsInited);
-        Printed(() => new GameObject("test").AddComponent<test>(), "GET /get_sms_type");
+        Printed(() => Host.Start("Test"), "GET /get_sms_type");
         Assert.True(SA_Singleton<UM_InAppPurchaseManager>.Instance.IsInited);
     }
 }

@@ -14,7 +14,7 @@ public class TaiXiuTests : GameTest
     {
         string path = Path.Combine(AppContext.BaseDirectory, "data-short-rounds.json");
         File.WriteAllText(path, File.ReadAllText(GameServer.DefaultData).Replace(
-            "\"betSeconds\": 20, \"rollSeconds\": 3, \"resultSeconds\": 10", "\"betSeconds\": 5, \"rollSeconds\": 1, \"resultSeconds\": 1"));
+            "\"betSeconds\": 20, \"rollSeconds\": 3, \"resultSeconds\": 11", "\"betSeconds\": 5, \"rollSeconds\": 1, \"resultSeconds\": 1"));
         return path;
     }
 

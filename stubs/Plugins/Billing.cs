@@ -1,8 +1,8 @@
 // Stand-in for the billing/SMS plug-in (cross-store in-app purchases and the SMS composer), a billing
-// stand-in holding only what the game calls. Init connects successfully; every purchase is answered
-// unpaid (BillingResult.isSuccess false, through the Android store: the platform is never iPhone);
-// IsProductPurchased is false. Only a test may set UM_InAppPurchaseManager.TestAnswersPaid to have
-// purchases answered paid; no run or setting touches it. The SMS composer prints "SMS to NUMBER: TEXT".
+// stand-in holding only what the game calls. Init connects successfully and prints so; every purchase
+// is answered unpaid (BillingResult.isSuccess false, through the Android store: the platform is never
+// iPhone); IsProductPurchased is false. Only a test may set UM_InAppPurchaseManager.TestAnswersPaid to
+// have purchases answered paid; no run or setting touches it. The SMS composer prints "SMS to NUMBER: TEXT".
 using System;
 using System.Collections.Generic;
 
@@ -56,6 +56,7 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
     public void Init()
     {
         IsInited = true;
+        Console.WriteLine("Billing: connected (every purchase is answered unpaid)");
         if (OnBillingConnectFinishedAction != null) OnBillingConnectFinishedAction(new UM_BillingConnectionResult { isSuccess = true });
     }
 
