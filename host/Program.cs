@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// The start: `dotnet run --project host [--api HOST:PORT] [--server HOST:PORT] [--prefs FILE]
-/// [--screen WxH] [--scene NAME]`. Loads the scene (default "Login"), runs frames in real time and executes one command a line from
-/// standard input between frames; ends on `quit`, Application.Quit, or the end of the input.
+/// [--screen WxH] [--scene NAME]`. Loads the scene (default "Login"), runs frames in real time and
+/// executes one command a line from standard input between frames; ends on `quit`,
+/// Application.Quit, or the end of the input.
 /// </summary>
 public static class Program
 {

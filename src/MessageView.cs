@@ -249,9 +249,7 @@ public class MessageView : PopupBase {
     public void ShowResultSendMessage(bool isDone) {
         if (isDone)
         {
-            input_to_user.text = string.Empty;
-            input_subject.text = string.Empty;
-            input_content.text = string.Empty;
+            DeleteMessage();
             GetSentMessage();
         }
         else {
