@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One row of BuddyView: a friend (type 1) or a friend request (type 0) with name, level, exp and
-/// avatar. A tap on a request accepts it (a friend request back) and takes the row away.
+/// avatar. A tap on a request accepts it (a friend request back), takes the row away and, once the
+/// server has added the friend, asks for the request list again.
 /// </summary>
 public class BuddyItem : MonoBehaviour
 {
@@ -24,7 +25,7 @@ public class BuddyItem : MonoBehaviour
         {
             if (type == 0)
             {
-                Gate.instance.sendNotification(BuddyMediator.ADD_FRIEND, username);
+                ManagerSingleton<BuddyManager>.Instance.AddFriend(username, () => Gate.instance.sendNotification(BuddyMediator.GET_REQUEST_FRIEND));
                 view.listRequestFriend.Remove(username);
                 Destroy(gameObject);
             }

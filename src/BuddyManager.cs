@@ -39,7 +39,10 @@ public class BuddyManager : ManagerSingleton<BuddyManager>
         }
     }
 
-    public void AddFriend(string buddy)
+    /// <summary>
+    /// onAdded runs once the server answers status 1.
+    /// </summary>
+    public void AddFriend(string buddy, System.Action onAdded = null)
     {
         WWWForm form = new WWWForm();
         form.AddField("username", GameManager.Instance.userInfo.username);
@@ -48,8 +51,8 @@ public class BuddyManager : ManagerSingleton<BuddyManager>
         ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_BUDDY_ADD, form, (isDone, response, json) =>
         {
             UIManager.Instance.ShowMessage(isDone ? json[ServerWeb.MSG].ToString() : "Có lỗi xảy ra. Vui lòng thử lại sau!");
-            if (isDone && json[ServerWeb.STATUS].ToString() == "1")
-                Gate.instance.sendNotification(BuddyMediator.GET_REQUEST_FRIEND);
+            if (isDone && json[ServerWeb.STATUS].ToString() == "1" && onAdded != null)
+                onAdded();
         });
     }
 }

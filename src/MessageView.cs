@@ -249,7 +249,9 @@ public class MessageView : PopupBase {
     public void ShowResultSendMessage(bool isDone) {
         if (isDone)
         {
-            DeleteMessage();
+            input_to_user.text = string.Empty;
+            input_subject.text = string.Empty;
+            input_content.text = string.Empty;
             GetSentMessage();
         }
         else {

@@ -23,6 +23,8 @@ public class BuddyTests : GameTest
         Shows("Hãy nhập tên người chơi!", "ui_dialog");
         Do("click ui_dialog/btnOk", "type ui_buddy/uiRequestFriend/inputUserName carol", "click ui_buddy/uiRequestFriend/btnSendRequest");
         Shows("Đã gửi lời mời kết bạn tới carol", "ui_dialog");
+        Do("wait 0.5");
+        Assert.Contains("Text \"Danh sách bạn bè (1)\"", Show("ui_buddy/btnGetAllFriend/btnDuocChon"));
 
         OpenFriends("carol");
         Do("click ui_buddy/btnGetListRequest");
