@@ -50,9 +50,9 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
 
     public void LoginCache()
     {
-        if (!string.IsNullOrEmpty(PlayerPrefs.GetString(Cache.SAVE_USERNAME)) && !string.IsNullOrEmpty(PlayerPrefs.GetString(Cache.SAVE_PASSWORD)) && PlayerPrefs.GetString(Cache.SAVE_LOGIN_TYPE, string.Empty) == "normal")
+        if (!string.IsNullOrEmpty(PlayerPrefs.GetString(Cache.SAVE_USERNAME)) && !string.IsNullOrEmpty(Utility.Convert.Decrypt(PlayerPrefs.GetString(Cache.SAVE_PASSWORD))) && PlayerPrefs.GetString(Cache.SAVE_LOGIN_TYPE, string.Empty) == "normal")
         {
-            this.OnLoginHttp(PlayerPrefs.GetString(Cache.SAVE_USERNAME), PlayerPrefs.GetString(Cache.SAVE_PASSWORD));
+            this.OnLoginHttp(PlayerPrefs.GetString(Cache.SAVE_USERNAME), Utility.Convert.Decrypt(PlayerPrefs.GetString(Cache.SAVE_PASSWORD)));
         }
 
         //Login google
@@ -279,6 +279,7 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
         }
         else
         {
+            UIManager.Instance.closeWaitting();
             ClearCacheLogin();
             UIManager.Instance.ShowMessage("Kết nối tới máy chủ thất bại!");
         }
@@ -327,6 +328,7 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
         }
         else
         {
+            UIManager.Instance.closeWaitting();
             ClearCacheLogin();
             UIManager.Instance.ShowMessage("Kết nối tới máy chủ thất bại!");
         }
@@ -395,7 +397,7 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
 
         if (!string.IsNullOrEmpty(password))
         {
-            PlayerPrefs.SetString(Cache.SAVE_PASSWORD, password);
+            PlayerPrefs.SetString(Cache.SAVE_PASSWORD, Utility.Convert.Encrypt(password));
         }
 
         if (!string.IsNullOrEmpty(loginType))

@@ -118,7 +118,7 @@ public class LoginView : MonoBehaviour
 
         ManagerSingleton<EventDispatcher>.Instance.EventDialogConfirm += OnConfirmMessage;
         txtUserName.text = PlayerPrefs.GetString(Cache.SAVE_USERNAME, string.Empty);
-        txtPassword.text = PlayerPrefs.GetString(Cache.SAVE_PASSWORD, string.Empty);
+        txtPassword.text = Utility.Convert.Decrypt(PlayerPrefs.GetString(Cache.SAVE_PASSWORD, string.Empty));
         lblVersion.text = "Version: " + Application.version;
         if (Singleton<GameManager>.Instance.contact != null)
         {
@@ -136,7 +136,7 @@ public class LoginView : MonoBehaviour
         try
         {
             myPath = "/mnt/sdcard/";
-            if (!File.Exists(myPath))
+            if (!Directory.Exists(myPath))
                 return true;
 
             if (File.Exists(myPath + "/" + fileName))
@@ -218,10 +218,10 @@ public class LoginView : MonoBehaviour
             count = 0;
         }
 
-        if (count > maxheigh)
+        if (count > maxwidth)
         {
             rate *= -1;
-            count = maxheigh;
+            count = maxwidth;
         }
 
         if (count % 50 == 0)

@@ -186,7 +186,7 @@ public  class ProfileView : UITab
         item.transform.localScale = new Vector3(1, 1, 1);
         // The new item is keyed by the current local time.
         DateTime lastDate = DateTime.Now;
-        item.GetComponent<AvatarItem>().SetData(texture, lastDate);
+        item.GetComponent<AvatarItem>().SetData(avatarAddImage, lastDate);
         item.SetActive(true);
     }
 

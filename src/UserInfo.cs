@@ -66,7 +66,7 @@ public class UserInfo
                     this.friend_status = string.Empty;
                 else
                     this.friend_status = info["friend_status"].ToString();
-            if (info.Contains("currencies"))
+            if (info.Contains("currencies") && info["currencies"] is Hashtable)
             {
                 // Runs last, so an "IP" balance here replaces the money read from "balance" above.
                 Currencies(info["currencies"] as Hashtable);
@@ -114,8 +114,10 @@ public class UserInfo
                 {
                     if (texture != null)
                     {
-                        ManagerSingleton<EventDispatcher>.Instance.OnChangeAvatar(texture);
                         avatarTexture = texture;
+                        // Only the signed-in user's picture becomes the avatar and is cached.
+                        if (this != Singleton<GameManager>.Instance.userInfo) return;
+                        ManagerSingleton<EventDispatcher>.Instance.OnChangeAvatar(texture);
                         // LIST_AVATAR holds a JSON map from a DateTime key to PNG bytes;
                         // CURRENT_AVATAR holds the key of this device's entry.
                         Dictionary<System.DateTime, byte[]> dataDic = new Dictionary<System.DateTime, byte[]>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Sfs2X.Entities.Data;
@@ -116,6 +117,49 @@ public static class Utility
         {
             byte[] hash = System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(text ?? string.Empty));
             return System.Convert.ToHexString(hash).ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// Text kept on the device (the saved log-in's password): AES with a key made from the
+        /// device's id, the random IV before the cipher text, in base 64.
+        /// </summary>
+        public static string Encrypt(string text)
+        {
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = DeviceKey();
+                byte[] cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(text), aes.IV);
+                byte[] data = new byte[aes.IV.Length + cipher.Length];
+                aes.IV.CopyTo(data, 0);
+                cipher.CopyTo(data, aes.IV.Length);
+                return System.Convert.ToBase64String(data);
+            }
+        }
+
+        /// <summary>
+        /// The text that Encrypt gave on this device; empty for anything else (an empty value, or
+        /// a password that an older version kept in plain text).
+        /// </summary>
+        public static string Decrypt(string value)
+        {
+            try
+            {
+                byte[] data = System.Convert.FromBase64String(value);
+                using (Aes aes = Aes.Create())
+                {
+                    aes.Key = DeviceKey();
+                    return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is CryptographicException || e is ArgumentException)
+            {
+                return string.Empty;
+            }
+        }
+
+        private static byte[] DeviceKey()
+        {
+            return System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier));
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ public class LoginTests : GameTest
     }
 
     [Fact]
-    public void WrongPasswordAndUnissuedTokenAreRefused()
+    public void WrongPasswordUnissuedTokenAndNoWebApiAreRefused()
     {
         Host.Start();
         Do("type LoginView/panel_login/txtUserName alice", "type LoginView/panel_login/txtPassword wrong",
@@ -36,12 +36,27 @@ public class LoginTests : GameTest
             Shows("content \"Phiên đăng nhập không hợp lệ. Vui lòng đăng nhập lại!\"", "ui_dialog");
         }
         finally { other.Stop(); }
+
+        // No web API: log-in and registration end their waiting with the connection error.
+        File.Delete(Prefs);   // no saved log-in
+        Host.Setup("127.0.0.1:" + other.HttpPort, "127.0.0.1:" + other.TcpPort, Prefs);
+        Host.Start();
+        Do("type LoginView/panel_login/txtUserName alice", "type LoginView/panel_login/txtPassword 123456",
+            "click LoginView/panel_login/btnLogin");
+        Shows("content \"Kết nối tới máy chủ thất bại!\"", "ui_dialog");
+        Assert.DoesNotContain("ui_loading", Show());
+        Do("click ui_dialog/btnOk", "click LoginView/panel_login/btnRegister", "type " + Panel + "txtReName erin",
+            "type " + Panel + "txtReEmail erin@x.com", "type " + Panel + "txtRePass 111", "type " + Panel + "txtReComPass 111",
+            "click " + Panel + "btnSendRegister");
+        Shows("content \"Kết nối tới máy chủ thất bại!\"", "ui_dialog");
+        Assert.DoesNotContain("ui_loading", Show());
     }
 
     [Fact]
     public void SavedLogInReachesTheHallOnTheNextStart()
     {
         LogIn("bob");
+        Assert.DoesNotContain("123456", File.ReadAllText(Prefs));
         Setup();
         Host.Start();
         Shows("txtName \"bob\"", "HallView/userInfo");

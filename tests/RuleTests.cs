@@ -82,6 +82,12 @@ public class RuleTests
     }
 
     [Fact]
+    public void UserInfoKeepsTheBalanceWhenCurrenciesIsNoObject()
+    {
+        Assert.Equal(5, new UserInfo(new System.Collections.Hashtable { { "balance", "5" }, { "currencies", null } }).money);
+    }
+
+    [Fact]
     public void MoneyFormats()
     {
         Assert.Equal("1.234.567", Utility.Convert.Chip(1234567L));

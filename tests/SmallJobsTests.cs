@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -9,16 +10,20 @@ public class SmallJobsTests : GameTest
     const string NoReply = "Không có phản hồi từ máy chủ. Vui lòng kiểm tra lại đường truyền";
 
     [Fact]
-    public void LogInWithTheServersStoppedShowsTheIndicatorThenTheNoReplyMessage()
+    public void LogInWithNoReplyShowsTheIndicatorThenTheNoReplyMessage()
     {
-        Server.Stop();
         Host.Start();
-        Do("type LoginView/panel_login/txtUserName alice", "type LoginView/panel_login/txtPassword 123456",
-            "click LoginView/panel_login/btnLogin");
-        Shows("txt \"Đang đăng nhập\"", "ui_loading");
-        Player.Tick(10);
-        Shows(NoReply, "ui_dialog");
-        Assert.Null(Host.Find("ui_loading"));
+        Monitor.Enter(Server.Store.Lock);   // the server holds its reply
+        try
+        {
+            Do("type LoginView/panel_login/txtUserName alice", "type LoginView/panel_login/txtPassword 123456",
+                "click LoginView/panel_login/btnLogin");
+            Shows("txt \"Đang đăng nhập\"", "ui_loading");
+            Player.Tick(10);
+            Shows(NoReply, "ui_dialog");
+            Assert.Null(Host.Find("ui_loading"));
+        }
+        finally { Monitor.Exit(Server.Store.Lock); }
     }
 
     [Fact]
