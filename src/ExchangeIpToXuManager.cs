@@ -18,9 +18,8 @@ public class ExchangeIpToXuManager : ManagerSingleton<ExchangeIpToXuManager>
     {
         if (isDone)
         {
-            // Only the presence of STATUS is checked, not its value. DATA must therefore hold
-            // "ip_to_xu" whenever STATUS is present.
-            if ((json.Contains(ServerWeb.STATUS)))
+            // Only a reply with STATUS 1 carries the rate in DATA's "ip_to_xu".
+            if (json.Contains(ServerWeb.STATUS) && int.Parse(json[ServerWeb.STATUS].ToString()) == 1)
             {
                 Hashtable data = json[ServerWeb.DATA] as Hashtable;
                 float rate = float.Parse(data["ip_to_xu"].ToString());

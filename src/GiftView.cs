@@ -15,6 +15,7 @@ public class GiftView : PopupBase
     /// </summary>
     private int currentPage;
     private bool stopLoad;
+    private bool loadingHistory;
     public string typeCard { get; set; }
     public string amoutCard { get; set; }
     public Button btnTheCao;
@@ -80,6 +81,7 @@ public class GiftView : PopupBase
             // Closing history clears stopLoad, so scrolling to the bottom fetches again after the
             // next reopen.
             stopLoad = false;
+            loadingHistory = false;
             ui[2].SetActive(false);
             btnHistory.interactable = true;
         });
@@ -109,13 +111,14 @@ public class GiftView : PopupBase
     }
 
     /// <summary>
-    /// currentPage is set when the request is sent, not when the reply arrives. The history button
-    /// stays disabled until history is closed.
+    /// currentPage is set when the request is sent, not when the reply arrives; no other page is
+    /// asked for until it arrives. The history button stays disabled until history is closed.
     /// </summary>
     public void GetHistory(int page)
     {
-        if (!stopLoad)
+        if (!stopLoad && !loadingHistory)
         {
+            loadingHistory = true;
             btnHistory.interactable = false;
             currentPage = page;
             ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(257u, page);
@@ -133,6 +136,7 @@ public class GiftView : PopupBase
 
     public void SetHistory(ArrayList listHistory)
     {
+        loadingHistory = false;
         ui[2].SetActive(true);
         int i = 0;
         // The colour map is local to this call, so colours start again from the first entry on
@@ -246,6 +250,8 @@ public class GiftView : PopupBase
 
     public void SetListItemExchange(ArrayList listItem)
     {
+        // As with the cards, a second reply (the tab tapped again before the first) adds nothing.
+        if (listItemExchange.Count > 0) return;
         foreach (Hashtable item in listItem)
         {
             HallRoomModel hallRoomModel = new HallRoomModel();

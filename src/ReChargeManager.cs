@@ -228,16 +228,18 @@ public class RechargeManager: ManagerSingleton<RechargeManager>{
 
 	/// <summary>
 	/// Any status other than "1" counts as a failure, and the server's msg is shown only when
-	/// present. Status "1" or no status shows nothing.
+	/// present. Status "1" or no status shows nothing; no reply shows the connection error.
 	/// </summary>
 	private void OnRechargeCardCallback(bool isDone, WWW response, IDictionary json){
+		UIManager.Instance.closeWaitting();
 		if (isDone) {
-			UIManager.Instance.closeWaitting();
 			if(json.Contains(ServerWeb.STATUS) && json[ServerWeb.STATUS].ToString() != "1"){
 				if(json.Contains("msg")){
 					UIManager.Instance.ShowMessage(json["msg"].ToString());
 				}
 			}
+		} else {
+			UIManager.Instance.ShowMessage("Kết nối tới máy chủ thất bại!");
 		}
 	}
 

@@ -18,7 +18,7 @@ public class RechargeSMSItem : MonoBehaviour {
 		gameObject.GetComponent<Button>().onClick.AddListener(delegate {
 			Utility.ShowDebugLog(smsModel.template);
 			Utility.ShowDebugLog(smsModel.code);
-			UM_Composer.Instance.showSMSComposer(string.Format(smsModel.template,GameManager.Instance.userInfo.username),new []{smsModel.code});
+			UM_Composer.Instance.showSMSComposer(string.Format(smsModel.template ?? string.Empty,GameManager.Instance.userInfo.username),new []{smsModel.code});
 		});
 	}
 

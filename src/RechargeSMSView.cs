@@ -133,9 +133,10 @@ public class RechargeSMSView : PopupBase {
 								model.template = entry.Value.ToString();
 							}
 						}
-						// With templates present, sms_sample is replaced by the quoted message
-						// followed by the code.
-						model.sms_sample =  "'"+string.Format(model.template,GameManager.Instance.userInfo.username)  + "' gửi " +model.code;
+						// With templates present and a template found, sms_sample is replaced by the
+						// quoted message followed by the code.
+						if(model.template != null)
+							model.sms_sample =  "'"+string.Format(model.template,GameManager.Instance.userInfo.username)  + "' gửi " +model.code;
 						
 					}
 					 listRechargeOutput.Add (model);

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 /// <summary>Gift exchange (job 10), transfer (job 11) and IP to XU (job 12).</summary>
@@ -36,8 +37,11 @@ public class ExchangeTests : GameTest
         Shows("Bạn đã đổi thẻ thành công!", "ui_dialog");
         Assert.Contains("\\nLoại thẻ cào: Viettel\\nPin: " + Server.Store.Find("alice").Exchanges[0]["card_pin"], Show("ui_dialog"));
         Shows("txtMoney \"880.000\"", "HallView/userInfo");
-        Do("click ui_dialog/btnOk", "click ui_exchange/btnVatPham");
+        Do("click ui_dialog/btnOk");
+        Stalled(() => Do("click ui_exchange/btnVatPham", "click ui_exchange/btnTheCao", "click ui_exchange/btnVatPham"));
         Shows("GiftItemExchange(Clone)#1 [button, not interactable]\n        txtName \"Xe máy\"", "ui_exchange");
+        Do("wait 0.5");   // the second tap's reply adds no rows
+        Assert.Equal(2, Regex.Matches(Show("ui_exchange/ui[1]"), "GiftItemExchange").Count);
     }
 
     [Fact]
@@ -59,12 +63,24 @@ public class ExchangeTests : GameTest
         System.Console.SetOut(TextWriter.Synchronized(log));
         try
         {
-            for (int i = 0; i < 3; i++) Do("scroll " + History + " 0 1", "scroll " + History + " 0 0", "wait 0.5");
+            // The bottom twice before the reply asks for one page.
+            Stalled(() => Do("scroll " + History + " 0 1", "scroll " + History + " 0 0", "scroll " + History + " 0 1", "scroll " + History + " 0 0"));
+            Do("wait 0.5");
+            Assert.DoesNotContain("page=3", log.ToString());
+            for (int i = 0; i < 2; i++) Do("scroll " + History + " 0 1", "scroll " + History + " 0 0", "wait 0.5");
         }
         finally { System.Console.SetOut(console); }
         Assert.Equal(6, Regex.Matches(Show(History), "HistoryItem").Count);
         Assert.Contains("page=3", log.ToString());
         Assert.DoesNotContain("page=4", log.ToString());
+    }
+
+    /// <summary>Runs the commands while the server holds its replies.</summary>
+    void Stalled(System.Action commands)
+    {
+        Monitor.Enter(Server.Store.Lock);
+        try { commands(); }
+        finally { Monitor.Exit(Server.Store.Lock); }
     }
 
     static string Code() => Regex.Match(Show(User + "inputCapchar1"), "\"(.+)\"").Groups[1].Value;
