@@ -232,12 +232,13 @@ public class PlayerChatView : MonoBehaviour
         txtChat.text = ndChat;
         txtChat.GetComponent<Text>().color = _txtColor;
         gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(HideChat());
     }
 
     IEnumerator HideChat()
     {
-        // Runs independently for each call to ShowPlayerChat.
+        // Each call to ShowPlayerChat stops the previous timer, so the newest line shows 5 s.
         yield return new WaitForSeconds(5);
         gameObject.SetActive(false);
     }

@@ -101,7 +101,7 @@ public class EventView : PopupBase
 					GameObject obj= Instantiate(eventItemPrefab) as GameObject;
 					if (i%2 == 0)
 					{
-						obj.GetComponent<Image>().color = new Color(210,210,210);
+						obj.GetComponent<Image>().color = new Color(210/255f,210/255f,210/255f);
 					}
 					EventItem item = obj.GetComponent<EventItem>();
 					item.view = this;

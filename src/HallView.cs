@@ -433,7 +433,7 @@ public class HallView : MonoBehaviour
         if (array != null)
         {
             int i = 0;
-            if (GameManager.Instance.banner.images == null)
+            if (GameManager.Instance.banner.images == null || GameManager.Instance.banner.images.Length != array.Count)
             {
                 GameManager.Instance.banner.images = new string[array.Count];
                 GameManager.Instance.banner.urls = new string[array.Count];

@@ -207,7 +207,7 @@ public class HelpView : PopupBase
 					GameObject obj= Instantiate(helpItemPrefab) as GameObject;
 					if (i%2 == 0)
 					{
-						obj.GetComponent<Image>().color = new Color(210,210,210);
+						obj.GetComponent<Image>().color = new Color(210/255f,210/255f,210/255f);
 					}
 					HelpItem item = obj.GetComponent<HelpItem>();
 					item.view = this;

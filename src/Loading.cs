@@ -12,6 +12,7 @@ public class Loading : Singleton<Loading>
 
     public GameObject loading;
     public UnityEngine.UI.Text txt;
+    private Coroutine timeout;
 
     void Awake()
     {
@@ -31,7 +32,9 @@ public class Loading : Singleton<Loading>
             Singleton<Loading>.Instance.gameObject.SetActive(true);
         }
 
-        StartCoroutine(ShowLoading(text, callback));
+        // A new wait restarts the timeout, so an earlier request's does not end it.
+        if (timeout != null) StopCoroutine(timeout);
+        timeout = StartCoroutine(ShowLoading(text, callback));
     }
 
     private IEnumerator ShowLoading(string text = "", Action callback = null)

@@ -109,7 +109,7 @@ public class LobbyCreateView : PopupBase
         if (txtBet.text != null)
         {
             string name;
-            if(txtName.text == null)
+            if(string.IsNullOrEmpty(txtName.text))
             {
                 name = "test" + DateTime.Now.ToString("ddMMyyyyHHmmss");
             }
@@ -129,7 +129,7 @@ public class LobbyCreateView : PopupBase
                 // Payload order: game id, room name, password, stake, player count, mode byte.
                 Gate.instance.sendNotification(PlayerModel.SEND_CREATE_ROOM,
                    new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId,
-                               txtName.text ,
+                               name ,
                                txtPass.text,
                                long.Parse(lstBet[(int)sliderBet.value].ToString()),
                                drdMaxUser.value + 2,
@@ -140,7 +140,7 @@ public class LobbyCreateView : PopupBase
             {
                 Gate.instance.sendNotification(PlayerModel.SEND_CREATE_ROOM,
                    new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId,
-                               txtName.text ,
+                               name ,
                                txtPass.text,
                                long.Parse(lstBet[(int)sliderBet.value].ToString()),
                                drdMaxUser.value + 2,

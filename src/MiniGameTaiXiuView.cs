@@ -312,8 +312,8 @@ public class MiniGameTaiXiuView : MonoBehaviour
 		{
 			obj = imgTai.gameObject;
 		}
-		// Twelve on/off cycles of 0.8 s flash the winning side for 9.6 s. After a further 1 s
-		// wait, the round state is cleared.
+		// Twelve on/off cycles of 0.8 s flash the winning side for 9.6 s. The round state is
+		// cleared when the next betting phase opens (HandChangeState), which may be sooner.
 		for (int i = 0; i < 12; i++)
 		{
 			obj.SetActive(true);
@@ -325,8 +325,6 @@ public class MiniGameTaiXiuView : MonoBehaviour
 		// spot.
 		txtMoneyExchange.transform.localPosition = new Vector3(0f, 75f, 0f);
 		txtMoneyExchange.gameObject.SetActive(false);
-		yield return new WaitForSeconds(1f);
-		CleaseWhenFinish();
 	}
 
 	void ShowResult(byte result)
@@ -526,7 +524,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 	public void HandFinishGame(FinishTaiXiuModel model)
 	{
 		// Only the IP pot totals are cleared here. The Xu totals and the player's own bets stay
-		// until CleaseWhenFinish runs at the end of ShowEfectResult.
+		// until CleaseWhenFinish runs when the next betting phase opens.
 		numberTai = numberXiu = moneyXiu = moneyTai = 0;
 		ShowResult(model.potWin.Bytes[0]);
 		long exchangeIP = 0;
@@ -568,8 +566,8 @@ public class MiniGameTaiXiuView : MonoBehaviour
 			result[5] = Utility.Convert.Chip(exchangeXu) + "XU";
 			GamePlayBase<MiniGameTaiXiuManager>.Instance.results.Add(result);
 		}
-		// Drops the oldest row once the shared list exceeds 215 entries.
-		if (GamePlayBase<MiniGameTaiXiuManager>.Instance.results.Count > 215)
+		// Drops the oldest rows while the shared list exceeds 215 entries.
+		while (GamePlayBase<MiniGameTaiXiuManager>.Instance.results.Count > 215)
 		{
 			GamePlayBase<MiniGameTaiXiuManager>.Instance.results.RemoveAt(0);
 		}
@@ -630,8 +628,8 @@ public class MiniGameTaiXiuView : MonoBehaviour
 	public void HandChangeState(GameStateModel model)
 	{
 		currentGameState = model.gameState;
-		// State 1 rolls the dice and disables the side buttons. State 2 opens betting again and
-		// starts the countdown.
+		// State 1 rolls the dice and disables the side buttons. State 2 clears the last round,
+		// opens betting again and starts the countdown.
 		switch (model.gameState)
 		{
 			case 1:
@@ -641,6 +639,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 				btnInputXiu.enabled = false;
 				break;
 			case 2:
+				CleaseWhenFinish();
 				ShowTextState("Người chơi đặt cửa!");
 				// One millisecond is taken off before the seconds part is read. For example, 15000
 				// ms becomes 14999 ms, which gives 14, so the countdown starts at 13 rather than

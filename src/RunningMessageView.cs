@@ -161,7 +161,7 @@ public class RunningMessageView : MonoBehaviour
 
 	/// <summary>
 	/// Replays the current message, and the non-in-game one wins. Text and tap target are set only
-	/// on the first pass (count 0). Later passes reuse them.
+	/// on the first pass (count 0), or when another message cleared them. Later passes reuse them.
 	/// </summary>
 	public void ShowRunningMessage()
 	{   
@@ -188,7 +188,7 @@ public class RunningMessageView : MonoBehaviour
 		}
 		else if (currentInGameMessage != null)
 		{	
-			if ((countInGameMessage== 0)
+			if ((countInGameMessage== 0 || string.IsNullOrEmpty(txtRunning.GetComponent<Text>().text))
 				&& !string.IsNullOrEmpty(currentInGameMessage.content))
 			{
 				txtRunning.GetComponent<Text>().text = currentInGameMessage.content;

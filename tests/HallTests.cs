@@ -152,10 +152,9 @@ public class HallTests : GameTest
         return GameObject.Find("RunningMessageView").GetComponent<RunningMessageView>();
     }
 
-    [Fact]
-    public void RunningMessagesScrollInTurnEachItsPasses()
+    /// <summary>Runs frames until the texts of the passes, in turn, hold the expected ones; onPass gets each pass's number.</summary>
+    static void Passes(RunningMessageView view, string expected, Action<int> onPass = null)
     {
-        var view = Ticker();
         var passes = new List<string>();
         float lastX = 600;
         bool shown = false;
@@ -164,11 +163,35 @@ public class HallTests : GameTest
         {
             float x = view.txtRunning.transform.localPosition.x;
             bool on = view.background.activeSelf;
-            if (on && (!shown || x > lastX)) passes.Add(view.txtRunning.GetComponent<Text>().text);
+            if (on && (!shown || x > lastX))
+            {
+                passes.Add(view.txtRunning.GetComponent<Text>().text);
+                onPass?.Invoke(passes.Count);
+            }
             lastX = x;
             shown = on;
-            return string.Concat(passes).Contains("DAABC");
+            return string.Concat(passes).Contains(expected);
         }, 30), string.Concat(passes));
+    }
+
+    [Fact]
+    public void RunningMessagesScrollInTurnEachItsPasses()
+    {
+        Passes(Ticker(), "DAABC");
+    }
+
+    [Fact]
+    public void AnInGameMessageKeepsItsTextAfterAnotherMessageCutIn()
+    {
+        Server.Store.Data["runningMessages"] = new JsonArray();
+        ExchangeTests.Hall();   // the feature string turns the ticker on
+        Time.timeScale = 8;
+        var view = GameObject.Find("RunningMessageView").GetComponent<RunningMessageView>();
+        view.ShowRunningMessage(new RunningMessageModel { content = "G", target = "none", number = 3, isIngame = true });
+        Passes(view, "GGOG", pass =>
+        {
+            if (pass == 2) view.ShowRunningMessage(new RunningMessageModel { content = "O", target = "none", number = 1 });
+        });
     }
 
     [Fact]

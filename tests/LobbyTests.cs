@@ -41,6 +41,14 @@ public class LobbyTests : GameTest
         Do("click LobbyView/panelRoom/btnLeave");
         Shows("\"ban1  10.000  1/3\"", "LobbyView/panelRooms/gridRooms");
 
+        // No name typed: the room gets a made-up one.
+        Do("click LobbyView/panelRooms/btnCreate");
+        Shows("sliderBet [slider 0 of 0..2]", "ui_create_room");
+        Do("click ui_create_room/btnCreate");
+        Shows("txtRoomName \"test", "LobbyView/panelRoom");
+        Do("click LobbyView/panelRoom/btnLeave");
+        Shows("btnSearch", "LobbyView/panelRooms");
+
         // Advance search: 20.000 only leaves no room.
         Do("click LobbyView/panelRooms/btnSearch", "select ui_search_room/dropdownMin 2", "click ui_search_room/btnSearch");
         Assert.True(Until(() => !Show("LobbyView/panelRooms/gridRooms").Contains("ban1")));

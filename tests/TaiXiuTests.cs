@@ -33,8 +33,11 @@ public class TaiXiuTests : GameTest
         Do("click LobbyView/btnBack");
         Shows("Button", "BtnChonGame");
         Do("click BtnChonGame/Button");
-        Shows("Tính tiền!", T + "/objGameState");
-        Shows("Người chơi đặt cửa!", T + "/objGameState");   // a new round
+        for (int round = 0; round < 2; round++)   // the second round opens while the first result shows
+        {
+            Shows("Tính tiền!", T + "/objGameState");
+            Shows("Người chơi đặt cửa!", T + "/objGameState");
+        }
 
         Do($"click {T}/btnInputTai", $"click {T}/gridBtnMoney/lstBtnMoney[0](Clone)", $"click {T}/inputField/btnYes");   // 5M
         Shows("Số dư IP không đủ để đặt cửa!", "ui_dialog");

@@ -203,6 +203,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Player.StopCoroutines(this, c => c.methodName == methodName); }
+        public void StopCoroutine(Coroutine routine) { Player.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
     }
 
