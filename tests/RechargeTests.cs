@@ -67,6 +67,9 @@ public class RechargeTests : GameTest
         Do("click " + Card + "grid/CardItem(Clone)#3");   // "IP": no serial
         Assert.DoesNotContain("serial", Show(Card));
         Refused("Mã quà tặng không đúng!");
+        Server.Stop();   // no reply: the waiting ends with the connection error
+        Refused("Kết nối tới máy chủ thất bại!");
+        Assert.Null(Host.Find("ui_loading"));
     }
 
     [Fact]
