@@ -70,8 +70,9 @@ public class Realtime
             SFSObject p = new SFSObject();
             p.PutLong("money", u.Money);
             p.PutLong("xu", u.Xu);
-            // On the wire before the web reply that made the change, so the client has applied it when that reply comes.
-            foreach (Session x in sessions.Where(x => x.User == u)) { Push(x, 41, p); x.Flush(); }
+            // On the wire before the web reply that made the change, and a moment for the client's reader thread to
+            // take it off the wire, so the client has applied it when that reply comes.
+            foreach (Session x in sessions.Where(x => x.User == u)) { Push(x, 41, p); x.Flush(); Thread.Sleep(50); }
         };
         taiXiu = new TaiXiu(this, s, TaiXiuRoom);
         int every = (int)s.Data["runningMessageSeconds"] * 1000;
