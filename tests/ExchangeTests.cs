@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
 
 /// <summary>Gift exchange (job 10), transfer (job 11) and IP to XU (job 12).</summary>
@@ -73,14 +72,6 @@ public class ExchangeTests : GameTest
         Assert.Equal(6, Regex.Matches(Show(History), "HistoryItem").Count);
         Assert.Contains("page=3", log.ToString());
         Assert.DoesNotContain("page=4", log.ToString());
-    }
-
-    /// <summary>Runs the commands while the server holds its replies.</summary>
-    void Stalled(System.Action commands)
-    {
-        Monitor.Enter(Server.Store.Lock);
-        try { commands(); }
-        finally { Monitor.Exit(Server.Store.Lock); }
     }
 
     static string Code() => Regex.Match(Show(User + "inputCapchar1"), "\"(.+)\"").Groups[1].Value;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
@@ -86,6 +87,14 @@ public abstract class GameTest : IDisposable
     }
 
     protected static string Show(string path = "") => Host.Show(path);
+
+    /// <summary>Runs the steps while the stand-in servers hold their replies.</summary>
+    protected void Stalled(Action steps)
+    {
+        Monitor.Enter(Server.Store.Lock);
+        try { steps(); }
+        finally { Monitor.Exit(Server.Store.Lock); }
+    }
 
     /// <summary>Starts the game and logs in through the login screen until the hall shows.</summary>
     protected static void LogIn(string user = "alice", string password = "123456")

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Threading;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
@@ -60,18 +59,13 @@ public class LobbyTests : GameTest
         Visitor("bob").Send(new ExtensionRequest("Game", new CommandRequest(11, 1).getSFSObject()));  // bob's room
         LogIn();
         Shows("Tiến Lên", "HallView/gridParent");
-        Monitor.Enter(Server.Store.Lock);   // the server stalls
-        try
+        Stalled(() =>
         {
             Do("wait 0.2", "click HallView/gridParent/HallItem(Clone)");
             Shows("ui_loading");
             Shows("Không có phản hồi từ máy chủ. Vui lòng kiểm tra lại đường truyền", "ui_dialog", 15);
             Assert.DoesNotContain("ui_loading", Show());
-        }
-        finally
-        {
-            Monitor.Exit(Server.Store.Lock);
-        }
+        });
         Shows("1.000  1/4\"", "LobbyView/panelRooms/gridRooms");
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -13,8 +12,7 @@ public class SmallJobsTests : GameTest
     public void LogInWithNoReplyShowsTheIndicatorThenTheNoReplyMessage()
     {
         Host.Start();
-        Monitor.Enter(Server.Store.Lock);   // the server holds its reply
-        try
+        Stalled(() =>
         {
             Do("type LoginView/panel_login/txtUserName alice", "type LoginView/panel_login/txtPassword 123456",
                 "click LoginView/panel_login/btnLogin");
@@ -22,8 +20,7 @@ public class SmallJobsTests : GameTest
             Player.Tick(10);
             Shows(NoReply, "ui_dialog");
             Assert.Null(Host.Find("ui_loading"));
-        }
-        finally { Monitor.Exit(Server.Store.Lock); }
+        });
     }
 
     [Fact]
