@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The engine's part: settings, scenes and prefabs, the frame loop and the typed commands
-/// (DESIGN.md section 7). Program and the tests both drive the game through it.
+/// read from standard input. Program and the tests both drive the game through it.
 /// </summary>
 public static class Host
 {

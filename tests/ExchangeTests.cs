@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Gift exchange (job 10), transfer (job 11) and IP to XU (job 12).</summary>
+/// <summary>Gift exchange, transfer and IP to XU.</summary>
 public class ExchangeTests : GameTest
 {
     const string Card = "ui_exchange/ui[0]/parentTheCao/GiftItem(Clone)/uiMenhGia/parent/AmountItem(Clone)#3";

@@ -12,7 +12,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 8: the hall, the server list, chat in the hall and the running messages.</summary>
+/// <summary>The hall, the server list, chat in the hall and the running messages.</summary>
 public class HallTests : GameTest
 {
     static int Lines(string shown, string start) => shown.Split('\n').Count(l => l.TrimStart().StartsWith(start));

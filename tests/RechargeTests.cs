@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Recharge (job 13): the payment methods, card, gift code, SMS and in-app windows.</summary>
+/// <summary>Recharge: the payment methods, card, gift code, SMS and in-app windows.</summary>
 public class RechargeTests : GameTest
 {
     const string Card = "ui_recharge_card/";

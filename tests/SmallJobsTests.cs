@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21-24: waiting indicator, game requests, crash reports, small parts.</summary>
+/// <summary>The waiting indicator, game requests, crash reports, small parts.</summary>
 public class SmallJobsTests : GameTest
 {
     const string NoReply = "Không có phản hồi từ máy chủ. Vui lòng kiểm tra lại đường truyền";
