@@ -327,8 +327,6 @@ namespace UnityEngine
         public Font(string name) { this.name = name; }
     }
 
-    public sealed class GUILayoutOption { }
-
     /// <summary>Records what OnGUI draws into Drawn ("label: TEXT", "button: TEXT"); Press makes a button report a click.</summary>
     public static class GUILayout
     {
@@ -339,15 +337,15 @@ namespace UnityEngine
         /// <summary>Host/test entry: in the next OnGUI pass, Button(label) returns true once.</summary>
         public static void Press(string label) { toPress.Add(label); }
 
-        public static void Label(string text, params GUILayoutOption[] options) { Drawn.Add("label: " + text); }
+        public static void Label(string text) { Drawn.Add("label: " + text); }
 
-        public static bool Button(string text, params GUILayoutOption[] options)
+        public static bool Button(string text)
         {
             Drawn.Add("button: " + text);
             return pressed.Remove(text);
         }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
 
         internal static void Begin()
