@@ -29,8 +29,7 @@ public class AdvanceSearchMediator : ViewMediator
         AdvanceSearchView view = (_viewComponent as AdvanceSearchView);
         if (view != null)
         {
-            uint codeId = notification.notifyId;
-            switch (codeId)
+            switch (notification.notifyId)
             {
             }
         }

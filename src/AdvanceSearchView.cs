@@ -90,8 +90,7 @@ public class AdvanceSearchView : PopupBase
         {
             searchModel.startMoney = int.Parse(dropdownMin.options[dropdownMin.value].text);
             searchModel.toMoney = int.Parse(dropdownMax.options[dropdownMax.value].text);
-            MVC.interfaces.INotifyer notifyer = MVC.entrance.gate.Gate.instance;
-            notifyer.sendNotification(AdvanceSearchMediator.ADVANCE_SEARCH_ROOM, searchModel);
+            MVC.entrance.gate.Gate.instance.sendNotification(AdvanceSearchMediator.ADVANCE_SEARCH_ROOM, searchModel);
         }
 
         OnClose();

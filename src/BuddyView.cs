@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MVC.interfaces;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -116,7 +115,7 @@ public class BuddyView : PopupBase
         // server reply.
         if(!string.IsNullOrEmpty(inputUserName.text))
         {
-            ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(240u, inputUserName.text);
+            MVC.entrance.gate.Gate.instance.sendNotification(240u, inputUserName.text);
             uiRequestFriend.SetActive(false);
         }
         else
@@ -131,7 +130,7 @@ public class BuddyView : PopupBase
     /// </summary>
     public void GetListRequestFriend()
     {
-        ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(241u);
+        MVC.entrance.gate.Gate.instance.sendNotification(241u);
         loading.SetActive(true);
         // btnDuocChon is reparented under the chosen tab button and centred, so it acts as the
         // selection highlight.
@@ -170,7 +169,7 @@ public class BuddyView : PopupBase
 
     public void GetFriendList()
     {
-        ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(242u);
+        MVC.entrance.gate.Gate.instance.sendNotification(242u);
         loading.SetActive(true);
         btnDuocChon.transform.SetParent(btnGetAllFriend.transform);
         btnDuocChon.transform.localPosition = new Vector3(0, 0, 0);
@@ -213,14 +212,13 @@ public class BuddyView : PopupBase
         int i = 0;
         foreach (Hashtable item in array)
         {
-            Hashtable itemHash = (Hashtable)item;
             BuddyModel model = new BuddyModel();
             // A missing key gives a null, and ToString on it throws, which stops the remaining
             // rows from being built.
-            model.username = itemHash["username"].ToString();
-            model.level = itemHash["level"].ToString();
-            model.exp = itemHash["exp"].ToString();
-            model.avatar = itemHash["avatar"].ToString();
+            model.username = item["username"].ToString();
+            model.level = item["level"].ToString();
+            model.exp = item["exp"].ToString();
+            model.avatar = item["avatar"].ToString();
             GameObject itemGO = GameObject.Instantiate(buddyItem);
             BuddyItem buddyItem1 = itemGO.GetComponent<BuddyItem>();
             buddyItem1.type = type;

@@ -27,8 +27,7 @@ public class ChatMediator : ViewMediator
         ChatView view = (_viewComponent as ChatView);
         if (view != null)
         {
-            uint codeId = notification.notifyId;
-            switch (codeId)
+            switch (notification.notifyId)
             {
                 case CHAT_NOTIFICATION_SEND:
                     ManagerSingleton<ChatManager>.Instance.SendChat((string) notification.body);

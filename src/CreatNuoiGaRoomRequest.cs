@@ -13,8 +13,7 @@ public class CreatNuoiGaRoomRequest : RequestBase
         // empty object.
         name = string.Empty;
         pass = string.Empty;
-        SFSObject obj = new SFSObject();
-        gameConfigs = obj;
+        gameConfigs = new SFSObject();
     }
 
     public byte command

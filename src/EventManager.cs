@@ -8,7 +8,7 @@ public class EventManager : ManagerSingleton<EventManager>
 	#region BUILD_IN_FUNCTION
 	public void GetEvent()
 	{
-		ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_EVENT, null, OnGetEvent, null);
+		ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_EVENT, null, OnGetEvent);
 	}
 	#endregion
 

@@ -98,7 +98,7 @@ public class EventView : PopupBase
 						hasNew = true;
 					}
 
-					GameObject obj= Instantiate(eventItemPrefab) as GameObject;
+					GameObject obj= Instantiate(eventItemPrefab);
 					if (i%2 == 0)
 					{
 						obj.GetComponent<Image>().color = new Color(210/255f,210/255f,210/255f);

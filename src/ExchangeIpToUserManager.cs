@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using MVC.entrance.gate;
 using System.Collections.Generic;
-using System.Collections;
 
 public class ExchangeIpToUserManager : ManagerSingleton<ExchangeIpToUserManager>
 {
@@ -53,7 +52,7 @@ public class ExchangeIpToUserManager : ManagerSingleton<ExchangeIpToUserManager>
         data.AddField("fee", fee.ToString());
         data.AddField("currency", currency);
 
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_TRANSFER, data, OnHandlerTranfer, new object[0]);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_TRANSFER, data, OnHandlerTranfer);
     }
     #endregion
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using MVC.entrance.gate;
 using System.Collections.Generic;
-using System.Collections;
 
 public class ExchangeIpToXuManager : ManagerSingleton<ExchangeIpToXuManager>
 {
@@ -41,7 +40,7 @@ public class ExchangeIpToXuManager : ManagerSingleton<ExchangeIpToXuManager>
         data.AddField("currency_to", "XU");
         data.AddField("amount", IP.ToString());
 
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MONEY_EXCHANGE, data, OnHandlerExchange, new object[0]);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MONEY_EXCHANGE, data, OnHandlerExchange);
     }
     #endregion
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using MVC.interfaces;
 using UnityEngine;
 
 public class GiftManager : ManagerSingleton<GiftManager>
@@ -21,7 +20,7 @@ public class GiftManager : ManagerSingleton<GiftManager>
             if(json.Contains(ServerWeb.DATA))
             {
                 ArrayList array = json[ServerWeb.DATA] as ArrayList;
-                ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(252u, array);
+                MVC.entrance.gate.Gate.instance.sendNotification(252u, array);
             }
         }
         else
@@ -45,7 +44,7 @@ public class GiftManager : ManagerSingleton<GiftManager>
             if (json.Contains(ServerWeb.DATA))
             {
                 ArrayList array = json[ServerWeb.DATA] as ArrayList;
-                ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(256u, array);
+                MVC.entrance.gate.Gate.instance.sendNotification(256u, array);
             }
         }
         else
@@ -66,7 +65,7 @@ public class GiftManager : ManagerSingleton<GiftManager>
         form.AddField("amount", amount);
         form.AddField("accesstoken", GameManager.Instance.userInfo.accessToken);
         form.AddField("cp", GameManager.Instance.sys_info.cp);
-        UIManager.Instance.showWaitting(string.Empty, null);
+        UIManager.Instance.showWaitting();
         ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MOBILE_CARD, form, OnGetMobileCard);
     }
 
@@ -131,7 +130,7 @@ public class GiftManager : ManagerSingleton<GiftManager>
             if (json.Contains(ServerWeb.DATA))
             {
                 ArrayList array = json[ServerWeb.DATA] as ArrayList;
-                ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(258u, array);
+                MVC.entrance.gate.Gate.instance.sendNotification(258u, array);
             }
         }
         else

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MVC.interfaces;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -121,7 +120,7 @@ public class GiftView : PopupBase
             loadingHistory = true;
             btnHistory.interactable = false;
             currentPage = page;
-            ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(257u, page);
+            MVC.entrance.gate.Gate.instance.sendNotification(257u, page);
         }
     }
 
@@ -186,7 +185,7 @@ public class GiftView : PopupBase
         // Cards are requested only once. Later visits to the tab reuse the rows already built.
         if (listMobileCard.Count == 0)
         {
-            ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(251u);
+            MVC.entrance.gate.Gate.instance.sendNotification(251u);
         }
     }
 
@@ -195,7 +194,7 @@ public class GiftView : PopupBase
         SetPanel(btnVatPham, 1);
         if (listItemExchange.Count == 0)
         {
-            ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(255u);
+            MVC.entrance.gate.Gate.instance.sendNotification(255u);
         }
     }
 
@@ -275,7 +274,7 @@ public class GiftView : PopupBase
     {
         if (type == eDialogSureType.eDoiThe)
         {
-            ((INotifyer)MVC.entrance.gate.Gate.instance).sendNotification(253u, new string[] { typeCard, amoutCard });
+            MVC.entrance.gate.Gate.instance.sendNotification(253u, new string[] { typeCard, amoutCard });
         }
     }
 }

@@ -66,7 +66,7 @@ public class HallView : MonoBehaviour
 
         if (GameManager.Instance.lstMiniGame.Count == 0)
         {
-            NetworkEngine.SendExtentionRequest(new CommandRequest(REQ_GET_MINI_GAME, new object[0]));
+            NetworkEngine.SendExtentionRequest(new CommandRequest(REQ_GET_MINI_GAME));
         }
         else
         {
@@ -74,7 +74,7 @@ public class HallView : MonoBehaviour
         }
         if (GameManager.Instance.hallRooms.Count == 0)
         {
-            NetworkEngine.SendExtentionRequest(new CommandRequest(REQ_GET_HALL_DATA, new object[0]));
+            NetworkEngine.SendExtentionRequest(new CommandRequest(REQ_GET_HALL_DATA));
         }
         else
         {
@@ -275,8 +275,7 @@ public class HallView : MonoBehaviour
     private IEnumerator DelayCallFuntion()
     {
         yield return new WaitForSeconds(0.3f);
-        MVC.interfaces.INotifyer notifyer = MVC.entrance.gate.Gate.instance;
-        notifyer.sendNotification(NOTIFY_GET_HALL_BANNER);
+        MVC.entrance.gate.Gate.instance.sendNotification(NOTIFY_GET_HALL_BANNER);
     }
 
     void Update()
@@ -368,8 +367,7 @@ public class HallView : MonoBehaviour
 
     void OnQuit()
     {
-        MVC.interfaces.INotifyer notifyer = MVC.entrance.gate.Gate.instance;
-        notifyer.sendNotification(NOTIFY_SHOW_EXIT_GAME);
+        MVC.entrance.gate.Gate.instance.sendNotification(NOTIFY_SHOW_EXIT_GAME);
     }
 
 
@@ -411,7 +409,7 @@ public class HallView : MonoBehaviour
     public void AddGame(HallRoomModel model)
     {
         hallItem.SetActive(true);
-        GameObject obj = Instantiate(hallItem) as GameObject;
+        GameObject obj = Instantiate(hallItem);
         obj.GetComponent<HallItem>().SetData(model);
         obj.transform.SetParent(gridParent.transform);
         obj.transform.localScale = new Vector3(1f, 1f, 1f);

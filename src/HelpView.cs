@@ -204,7 +204,7 @@ public class HelpView : PopupBase
 					model.subject = feild["subject"].ToString();
 					model.content = feild["content"].ToString();
 					
-					GameObject obj= Instantiate(helpItemPrefab) as GameObject;
+					GameObject obj= Instantiate(helpItemPrefab);
 					if (i%2 == 0)
 					{
 						obj.GetComponent<Image>().color = new Color(210/255f,210/255f,210/255f);

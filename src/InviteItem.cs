@@ -42,8 +42,8 @@ public class InviteItem : MonoBehaviour {
     public void SetData(string userName,long money, string avatar)
     {      
         // Always shows the isElse variant and hides isWP.
-        isWP.gameObject.SetActive(false);
-        isElse.gameObject.SetActive(true);
+        isWP.SetActive(false);
+        isElse.SetActive(true);
         ImgAvatar.transform.parent.GetComponent<Mask>().enabled = true;
         txtUserName.text = userName;
         txtMoney.text = money.ToString();

@@ -22,7 +22,7 @@ public class Loading : Singleton<Loading>
 
     void Start()
     {
-        iTween.RotateBy(loading, iTween.Hash(new object[] {"z", 360, "speed", 20f, "looptype", "loop"}));
+        iTween.RotateBy(loading, iTween.Hash("z", 360, "speed", 20f, "looptype", "loop"));
     }
 
     public void Show(string text = "", Action callback = null)
@@ -65,8 +65,7 @@ public class Loading : Singleton<Loading>
     private IEnumerator Close()
     {
         yield return new WaitForSeconds(10f);
-        MVC.interfaces.INotifyer notifyer = MVC.entrance.gate.Gate.instance;
-        notifyer.sendNotification(CHOOSE_MONEY_TABLE_RELOAD_PAGE);
+        MVC.entrance.gate.Gate.instance.sendNotification(CHOOSE_MONEY_TABLE_RELOAD_PAGE);
         gameObject.transform.parent.gameObject.SetActive(false);
         UIManager.Instance.ShowMessage("Không có phản hồi từ máy chủ. Vui lòng kiểm tra lại đường truyền");
     }

@@ -131,7 +131,7 @@ public class LobbyCreateView : PopupBase
                    new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId,
                                name ,
                                txtPass.text,
-                               long.Parse(lstBet[(int)sliderBet.value].ToString()),
+                               lstBet[(int)sliderBet.value],
                                drdMaxUser.value + 2,
                                p_Choi
                 });
@@ -142,7 +142,7 @@ public class LobbyCreateView : PopupBase
                    new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId,
                                name ,
                                txtPass.text,
-                               long.Parse(lstBet[(int)sliderBet.value].ToString()),
+                               lstBet[(int)sliderBet.value],
                                drdMaxUser.value + 2,
                                (byte)3
                 });

@@ -120,7 +120,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 			currency = "XU";
 			txtmyMoney.text = Utility.Convert.Chip(Singleton<GameManager>.Instance.userInfo.xu);
 			btnNapThe.transform.FindChild("Image").gameObject.SetActive(true);
-			imgCurrency.GetComponent<Image>().enabled = false;
+			imgCurrency.enabled = false;
 			imgCurrency.transform.FindChild("Image").gameObject.SetActive(true);
 
 			int i = 0;
@@ -137,7 +137,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 				{
 					i = 0;
 				}
-				GameObject obj = Instantiate(lstBtnMoney[i].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate(lstBtnMoney[i].gameObject, Vector3.zero, Quaternion.identity);
 				obj.SetActive(true);
 				obj.transform.SetParent(gridBtnMoney);
 				obj.transform.localScale = Vector3.one;
@@ -149,7 +149,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 			currency = "IP";
 			txtmyMoney.text = Utility.Convert.Chip(Singleton<GameManager>.Instance.userInfo.money);
 			btnNapThe.transform.FindChild("Image").gameObject.SetActive(false);
-			imgCurrency.GetComponent<Image>().enabled = true;
+			imgCurrency.enabled = true;
 			imgCurrency.transform.FindChild("Image").gameObject.SetActive(false);
 			int i = 0;
 			for (int j = 0; j < bettingIP.Length; j++)
@@ -162,7 +162,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 				{
 					i = 0;
 				}
-				GameObject obj = Instantiate(lstBtnMoney[i].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate(lstBtnMoney[i].gameObject, Vector3.zero, Quaternion.identity);
 				obj.SetActive(true);
 				obj.transform.SetParent(gridBtnMoney);
 				obj.transform.localScale = Vector3.one;
@@ -208,24 +208,24 @@ public class MiniGameTaiXiuView : MonoBehaviour
 	{
 		for (int i = 0; i < lstDice3D.Count; i++)
 		{
-			iTween.RotateBy(lstDice3D[i].gameObject, iTween.Hash("x", UnityEngine.Random.Range(6f, 10f), "time", 1.6f, "easetype", "linear"));
-			iTween.RotateBy(lstDice3D[i].gameObject, iTween.Hash("y", 2f, "time", 1.6f, "easetype", "linear"));
-			iTween.RotateBy(lstDice3D[i].gameObject, iTween.Hash("z", 2f, "time", 1.6f, "easetype", "linear"));
+			iTween.RotateBy(lstDice3D[i], iTween.Hash("x", UnityEngine.Random.Range(6f, 10f), "time", 1.6f, "easetype", "linear"));
+			iTween.RotateBy(lstDice3D[i], iTween.Hash("y", 2f, "time", 1.6f, "easetype", "linear"));
+			iTween.RotateBy(lstDice3D[i], iTween.Hash("z", 2f, "time", 1.6f, "easetype", "linear"));
 
 			// These moves always address dice 0, 1 and 2. lstDice3D needs at least three entries,
 			// and result needs at least as many entries as there are dice.
-			iTween.MoveTo(lstDice3D[0].gameObject, iTween.Hash("position", new Vector3(-90f, 22f, -90f), "time", 0.5f, "islocal", true));
-			iTween.MoveTo(lstDice3D[1].gameObject, iTween.Hash("position", new Vector3(-12f, -80f, -90f), "time", 0.5f, "islocal", true));
-			iTween.MoveTo(lstDice3D[2].gameObject, iTween.Hash("position", new Vector3(80f, 22f, -90f), "time", 0.5f, "islocal", true));
+			iTween.MoveTo(lstDice3D[0], iTween.Hash("position", new Vector3(-90f, 22f, -90f), "time", 0.5f, "islocal", true));
+			iTween.MoveTo(lstDice3D[1], iTween.Hash("position", new Vector3(-12f, -80f, -90f), "time", 0.5f, "islocal", true));
+			iTween.MoveTo(lstDice3D[2], iTween.Hash("position", new Vector3(80f, 22f, -90f), "time", 0.5f, "islocal", true));
 
-			iTween.MoveTo(lstDice3D[0].gameObject, iTween.Hash("position", new Vector3(-35f, 22f, -90f), "delay", 1f, "islocal", true, "time", 1.5f));
-			iTween.MoveTo(lstDice3D[1].gameObject, iTween.Hash("position", new Vector3(1f, -50f, -90f), "delay", 1f, "islocal", true, "time", 1.5f));
-			iTween.MoveTo(lstDice3D[2].gameObject, iTween.Hash("position", new Vector3(42f, 10f, -90f), "delay", 1f, "islocal", true, "time", 1.5f));
-			iTween.ScaleTo(lstDice3D[i].gameObject, iTween.Hash("scale", new Vector3(20f, 20f, 20f), "time", 0.8f));
+			iTween.MoveTo(lstDice3D[0], iTween.Hash("position", new Vector3(-35f, 22f, -90f), "delay", 1f, "islocal", true, "time", 1.5f));
+			iTween.MoveTo(lstDice3D[1], iTween.Hash("position", new Vector3(1f, -50f, -90f), "delay", 1f, "islocal", true, "time", 1.5f));
+			iTween.MoveTo(lstDice3D[2], iTween.Hash("position", new Vector3(42f, 10f, -90f), "delay", 1f, "islocal", true, "time", 1.5f));
+			iTween.ScaleTo(lstDice3D[i], iTween.Hash("scale", new Vector3(20f, 20f, 20f), "time", 0.8f));
 			// The shrink ends 1.65 s in (0.95 delay + 0.7). ShowResultDice then snaps this die to
 			// the face for result[i].
-			iTween.ScaleTo(lstDice3D[i].gameObject, iTween.Hash("scale", new Vector3(10f, 10f, 10f), "time", 0.7f,
-				"delay", 0.95f, "oncomplete", "ShowResultDice", "oncompletetarget", this.gameObject, "oncompleteparams", new object[] { result[i], lstDice3D[i].gameObject }));
+			iTween.ScaleTo(lstDice3D[i], iTween.Hash("scale", new Vector3(10f, 10f, 10f), "time", 0.7f,
+				"delay", 0.95f, "oncomplete", "ShowResultDice", "oncompletetarget", this.gameObject, "oncompleteparams", new object[] { result[i], lstDice3D[i] }));
 		}
 	}
 
@@ -340,13 +340,13 @@ public class MiniGameTaiXiuView : MonoBehaviour
 		}
 		// The newest result is marked by its first child. The mark on the previous entry is turned
 		// off first.
-		GameObject item = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject item = Instantiate(obj, Vector3.zero, Quaternion.identity);
 		item.SetActive(true);
 		item.transform.SetParent(gridResult);
 		item.transform.localScale = Vector3.one;
 		currentResult = item;
 		currentResult.transform.GetChild(0).gameObject.SetActive(true);
-		lstResult.Add(item.gameObject);
+		lstResult.Add(item);
 		// Scrolls to the end of the grid so the newest result is visible.
 		scrResults.normalizedPosition = new Vector2(0, 0);
 	}
@@ -513,7 +513,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 			{
 				j = 0;
 			}
-			GameObject obj = Instantiate(lstBtnMoney[j].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(lstBtnMoney[j].gameObject, Vector3.zero, Quaternion.identity);
 			obj.SetActive(true);
 			obj.transform.SetParent(gridBtnMoney);
 			obj.transform.localScale = Vector3.one;

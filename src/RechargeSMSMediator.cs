@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using MVC.entrance.gate;
 using System.Collections.Generic;
-using System.Collections;
 using MVC.interfaces;
 
 public class RechargeSMSMediator : ViewMediator {

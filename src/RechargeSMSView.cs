@@ -61,24 +61,24 @@ public class RechargeSMSView : PopupBase {
 						GameObject obj;
 						int i = 0;
 						foreach(DictionaryEntry entry in templates){
-							obj = GameObject.Instantiate(mobileTypeItem) as GameObject;
+							obj = GameObject.Instantiate(mobileTypeItem);
 							obj.GetComponent<RechargeMobileTypeItem>().SetData(entry.Key.ToString());
 							// Items alternate rows, even index to H1 and odd to H2. For example, 3
 							// keys go H1, H2, H1, and the extra item then goes to H2.
 							if(i%2 == 0){
-								obj.transform.SetParent(mobileTypeH1.transform);;
+								obj.transform.SetParent(mobileTypeH1.transform);
 							} else {
-								obj.transform.SetParent(mobileTypeH2.transform);;
+								obj.transform.SetParent(mobileTypeH2.transform);
 							}
 							i++;
 							obj.SetActive(true);
 						}
-						obj = GameObject.Instantiate(mobileTypeItem) as GameObject;
+						obj = GameObject.Instantiate(mobileTypeItem);
 						obj.GetComponent<RechargeMobileTypeItem>().SetData(MOBILE_TYPE_NAME_KHAC);
 						if(i%2 == 0){
-							obj.transform.SetParent(mobileTypeH1.transform);;
+							obj.transform.SetParent(mobileTypeH1.transform);
 						} else {
-							obj.transform.SetParent(mobileTypeH2.transform);;
+							obj.transform.SetParent(mobileTypeH2.transform);
 						}
 						obj.SetActive(true);
 						i++;
@@ -146,7 +146,7 @@ public class RechargeSMSView : PopupBase {
 				// Sorted by the fee field before the items are built.
 				listRechargeOutput = Utility.CreateSortList (listRechargeOutput, "fee", true);
 				for(int i = 0; i < listRechargeOutput.Count; i ++){
-					GameObject obj = GameObject.Instantiate(smsItem) as GameObject;
+					GameObject obj = GameObject.Instantiate(smsItem);
 					obj.GetComponent<RechargeSMSItem>().SetData(listRechargeOutput[i]);
 					obj.transform.SetParent(grid.transform);
 					obj.SetActive(true);

@@ -33,7 +33,7 @@ public class UserInfo
                 this.accessToken = info["accesstoken"].ToString();
             // Must match "yyyy-MM-dd HH:mm:ss" exactly, e.g. "1990-05-01 00:00:00"; any other
             // shape throws.
-            if (info.Contains("birthday") && info["birthday"] != null && info["birthday"] != null)
+            if (info.Contains("birthday") && info["birthday"] != null)
                 this.birthday = System.DateTime.ParseExact(info["birthday"].ToString(), "yyyy-MM-dd HH:mm:ss", null);
             if (info.Contains("gender") && info["gender"] != null)
                 this.gender = int.Parse(info["gender"].ToString());
