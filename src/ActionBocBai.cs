@@ -4,7 +4,7 @@ public class ActionBocBai : ActionBase
 	{
 		// This shares command 20 and action 2 with ActionSendOpentCoffer. Only the "cards" key
 		// differs.
-		command = 20;
+		command = ECommand.BOARD;
 		action = 2;
 	}
 

@@ -5,7 +5,7 @@ public class ActionSendOpentCoffer : ActionBase
 	{
 		// This shares command 20 and action 2 with ActionBocBai, but the server gets "id" instead
 		// of "cards".
-		command = 20;
+		command = ECommand.BOARD;
         action = 2;
 		id = _id;
 	}

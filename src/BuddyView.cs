@@ -115,7 +115,7 @@ public class BuddyView : PopupBase
         // server reply.
         if(!string.IsNullOrEmpty(inputUserName.text))
         {
-            MVC.entrance.gate.Gate.instance.sendNotification(240u, inputUserName.text);
+            MVC.entrance.gate.Gate.instance.sendNotification(BuddyMediator.ADD_FRIEND, inputUserName.text);
             uiRequestFriend.SetActive(false);
         }
         else
@@ -130,7 +130,7 @@ public class BuddyView : PopupBase
     /// </summary>
     public void GetListRequestFriend()
     {
-        MVC.entrance.gate.Gate.instance.sendNotification(241u);
+        MVC.entrance.gate.Gate.instance.sendNotification(BuddyMediator.GET_REQUEST_FRIEND);
         loading.SetActive(true);
         // btnDuocChon is reparented under the chosen tab button and centred, so it acts as the
         // selection highlight.
@@ -169,7 +169,7 @@ public class BuddyView : PopupBase
 
     public void GetFriendList()
     {
-        MVC.entrance.gate.Gate.instance.sendNotification(242u);
+        MVC.entrance.gate.Gate.instance.sendNotification(BuddyMediator.GET_FRIEND);
         loading.SetActive(true);
         btnDuocChon.transform.SetParent(btnGetAllFriend.transform);
         btnDuocChon.transform.localPosition = new Vector3(0, 0, 0);

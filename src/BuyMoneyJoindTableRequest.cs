@@ -2,7 +2,7 @@ public class BuyMoneyJoindTableRequest :  ActionBase{
 
 	public BuyMoneyJoindTableRequest(long _money)
 	{
-        command = 20;
+        command = ECommand.BOARD;
 		action = 9;
 		// The amount is sent under key "money" with command 20 and action 9.
 		money = _money;

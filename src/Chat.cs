@@ -62,7 +62,7 @@ public class ChatView : MonoBehaviour
 
     void OnDestroy()
     {
-        MVC.entrance.gate.Gate.instance.removeMediator(16);
+        MVC.entrance.gate.Gate.instance.removeMediator(ChatMediator.NAME_MEDIATOR);
     }
 
     public void Close()

@@ -2,7 +2,7 @@ public class DiscardAction : ActionBase {
 	//Danh bai xeng, chan
 	public DiscardAction (byte[] _cards)
 	{
-		command = 20;
+		command = ECommand.BOARD;
 		// This uses action 0 like DiscardPhomAction, but sends a "cards" array instead of one
 		// "card".
 		action = 0;

@@ -2,7 +2,7 @@ public class DiscardPhomAction : ActionBase {
     //Danh phom
     public DiscardPhomAction(byte _card)
     {
-        command = 20;
+        command = ECommand.BOARD;
         action = 0;
         // This sends a single card byte under key "card". DiscardAction uses "cards" for the same
         // action.

@@ -5,7 +5,7 @@ public class MasterCancelRequest : ActionBase
     
     public MasterCancelRequest(byte _port)
     {
-        command = 20;
+        command = ECommand.BOARD;
         action= 4;
         // Only the pot is sent, under key "pot". This constructor fixes action 4, while the other
         // one accepts any action.
@@ -19,7 +19,7 @@ public class MasterCancelRequest : ActionBase
     /// <param name="_action">default is CANCEL_PORT_REQUEST</param>
     public MasterCancelRequest(byte _port, byte _action)
     {
-        command = 20;
+        command = ECommand.BOARD;
         action = _action;
         this.pot = _port;
     }

@@ -115,13 +115,13 @@ public class MessageView : PopupBase {
     void GetOnMessage()
     {
         SetPanel(panelThuDen, 0);
-        Gate.instance.sendNotification(200u);
+        Gate.instance.sendNotification(MessageMediator.GET_ON_MESSAGE);
     }
 
     void GetSentMessage()
     {
         SetPanel(panelThuDi, 1);
-        Gate.instance.sendNotification(206u);
+        Gate.instance.sendNotification(MessageMediator.GET_OUT_MESSAGE);
     }
 
     void DeleteMessage()
@@ -183,7 +183,7 @@ public class MessageView : PopupBase {
         parsm[2] = input_subject.text;
         parsm[3] = input_content.text;
 
-        Gate.instance.sendNotification(202u, parsm);
+        Gate.instance.sendNotification(MessageMediator.SEND_MESSAGE, parsm);
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ public class OrderCardMauBinhRequest : ActionBase
     /// <param name="_isFinish"></param>
     public OrderCardMauBinhRequest(byte[] _cards, bool _isFinish)
     {
-        command = 20;
+        command = ECommand.BOARD;
         // Action 4 is shared with MasterCancelRequest and SentCardPhomAction. Here the payload is
         // the "cards" array plus the "isFinish" flag.
         action = 4;

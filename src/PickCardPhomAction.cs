@@ -1,7 +1,7 @@
 public class PickCardPhomAction : ActionBase{
 	public PickCardPhomAction(){
 		// There is no payload beyond command 20 and action 3.
-		command = 20;
+		command = ECommand.BOARD;
 		action = 3;
 	}
 }

@@ -4,7 +4,7 @@ public class PlayerBetXocDia :ActionBase {
 
     public PlayerBetXocDia(long _money ,byte _port)
     {
-        command = 20;
+        command = ECommand.BOARD;
         action = 1;
         // The user name is copied from GameManager at construction and sent together with money
         // and pot.

@@ -10,14 +10,14 @@ public class RechargeCardMediator: ViewMediator
 
     }
     /// <summary>
-    /// 191 and 183 both reach SetCardType, which appends items, so each delivery adds another set.
+    /// UPDATE_LIST_CARD_RECHARGE and START_RECHARGE_VIEW_CARD both reach SetCardType, which appends items, so each delivery adds another set.
     /// </summary>
     public override IList<uint> listReferNotification()
     {
 		return new List<uint> () {
-			191u,
+			Notification.UPDATE_LIST_CARD_RECHARGE,
 			189u,
-			183u
+			Notification.START_RECHARGE_VIEW_CARD
 		};
     }
 
@@ -29,14 +29,14 @@ public class RechargeCardMediator: ViewMediator
         {
             switch (notification.notifyId)
             {
-				case 191u:
+				case Notification.UPDATE_LIST_CARD_RECHARGE:
                     rechargeCardView.SetCardType((System.Collections.IDictionary)notification.body);
 					break;
 				case 189u:
 					rechargeCardView.OnSelectCardType((RechargeCardItem)notification.body);
 					break;
 				
-                case 183u:
+                case Notification.START_RECHARGE_VIEW_CARD:
                     rechargeCardView.SetCardType((System.Collections.IDictionary)notification.body);
                         break;
 				

@@ -47,7 +47,7 @@ public class RechargeCardView : PopupBase
     {
         base.Start();
 
-        Gate.instance.sendNotification(182u);
+        Gate.instance.sendNotification(Notification.OPEN_POPUP_CHARGE);
 
         btnAccept.onClick.AddListener(() =>
         {
@@ -65,7 +65,7 @@ public class RechargeCardView : PopupBase
                 return;
             }
             // The payload order is number, serial, type.
-            Gate.instance.sendNotification(188u, new object[] { txtNumber.text, txtSerial.text, cardType });
+            Gate.instance.sendNotification(Notification.START_RECHARGE_CARD_POPUP, new object[] { txtNumber.text, txtSerial.text, cardType });
         });
 
         SetTyLe(ManagerSingleton<RechargeManager>.Instance.exchangeRateCard);

@@ -8,7 +8,7 @@ public class StatusPokerRequest : ActionBase
     /// <param name="_money"></param>
     public StatusPokerRequest(byte _action, long _money)
     {
-        command = 20;
+        command = ECommand.BOARD;
         action = _action;
         money = _money;
     }
@@ -20,7 +20,7 @@ public class StatusPokerRequest : ActionBase
     public StatusPokerRequest(byte _action)
     {
         // money is a value type, so this overload still sends "money" as 0.
-        command = 20;
+        command = ECommand.BOARD;
         action = _action;
     }
 

@@ -8,7 +8,7 @@ public class TestModeRequest : RequestBase {
 	/// hand must not be null, and an empty array sends an empty "handsOrdered".
 	/// </summary>
 	public TestModeRequest(HandOrderCard[] hand){
-		command = 20;
+		command = ECommand.BOARD;
 		action = 2;
 
 		// Each hand becomes an object holding "userName" and "cards". HandOrderCard itself is

@@ -1,7 +1,7 @@
 public class UPhomAction : ActionBase{
 	public UPhomAction(){
 		// This carries nothing but command 20 and action 8.
-		command = 20;
+		command = ECommand.BOARD;
 		action = 8;
 	}
 
