@@ -20,7 +20,7 @@ public class AdvanceSearchView : PopupBase
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         MVC.entrance.gate.Gate.instance.registerMediator(new AdvanceSearchMediator(this, AdvanceSearchMediator.NAME_MEDIATOR_ADVANCEVIEW));
     }
 

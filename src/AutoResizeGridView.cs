@@ -20,7 +20,7 @@ public class AutoResizeGridView : MonoBehaviour
         }
         if (resizeSpace)
         {
-            ResizeWitdhSpace();
+            ResizeWidthSpace();
         }
 
         // Children are counted once in Start. Rows added later do not change the fit mode.
@@ -36,7 +36,7 @@ public class AutoResizeGridView : MonoBehaviour
 		
 	}
 
-    void ResizeWitdhSpace()
+    void ResizeWidthSpace()
     {
         if (Camera.main.aspect > (float)width / height)
         {

@@ -23,7 +23,7 @@ public class AutoResizeItemInScrollview : MonoBehaviour
         }
         if (resizeSpace)
         {
-            ResizeWitdhSpace();
+            ResizeWidthSpace();
         }
     }
 
@@ -33,7 +33,7 @@ public class AutoResizeItemInScrollview : MonoBehaviour
 		
 	}
 
-    void ResizeWitdhSpace()
+    void ResizeWidthSpace()
     {
         if (Screen.width > width)
         {

@@ -39,7 +39,7 @@ public class BuddyView : PopupBase
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(this.gameObject);
+        Utility.ChangeFontInObject(this.gameObject);
         // The mediator id 26u must match the one removed in OnDestroy, or the mediator stays
         // registered after the popup is gone.
         MVC.entrance.gate.Gate.instance.registerMediator(new BuddyMediator(this, 26u));
@@ -207,7 +207,7 @@ public class BuddyView : PopupBase
     /// <summary>
     /// type is 0 for request rows and 1 for friend rows. index is the row's position in this reply.
     /// </summary>
-    private void addBuddyItem(ArrayList array, int type, GameObject gv ,Hashtable has)
+    private void addBuddyItem(ArrayList array, int type, GameObject gv ,Hashtable items)
     {
         int i = 0;
         foreach (Hashtable item in array)
@@ -230,7 +230,7 @@ public class BuddyView : PopupBase
             itemGO.transform.SetParent(gv.transform);
             itemGO.transform.localScale = new Vector3(1, 1, 1);
             // Hashtable.Add throws ArgumentException if a username appears twice in one reply.
-            has.Add(model.username, buddyItem1);
+            items.Add(model.username, buddyItem1);
             i++;
         }
     }

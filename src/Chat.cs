@@ -41,7 +41,7 @@ public class ChatView : MonoBehaviour
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
 
         MVC.entrance.gate.Gate.instance.registerMediator(new ChatMediator(this));
     }
@@ -206,7 +206,7 @@ public class PlayerChatView : MonoBehaviour
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
     }
     void Start()
     {

@@ -26,7 +26,7 @@ public class EventItem : MonoBehaviour
 	#region BUILD_IN_FUNCTION
 	void Awake() 
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 	}
 
 	// Use this for initialization

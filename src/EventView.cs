@@ -38,7 +38,7 @@ public class EventView : PopupBase
 
 	void Awake() 
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 		Gate.instance.registerMediator (new EventMediator (this));
 	}
 
@@ -85,13 +85,13 @@ public class EventView : PopupBase
 			{
 				for(int i = 0; i< arrayList.Count; i++)
 				{
-					var feild = (Hashtable)arrayList[i];
+					var entry = (Hashtable)arrayList[i];
 					var model  = new EventModel();
-					model.created_time = Utility.Convert.StringToTime(feild["created_time"].ToString(),"vi-VN");
-					model.event_id = feild["event_id"].ToString();
-					model.subject = feild["subject"].ToString();
-					model.content = feild["content"].ToString();
-					model.event_type = feild["event_type"].ToString();
+					model.created_time = Utility.Convert.StringToTime(entry["created_time"].ToString(),"vi-VN");
+					model.event_id = entry["event_id"].ToString();
+					model.subject = entry["subject"].ToString();
+					model.content = entry["content"].ToString();
+					model.event_type = entry["event_type"].ToString();
 
 					if ("NEW".Equals(model.event_type))
 					{

@@ -53,7 +53,7 @@ public class ExchangeIpToUser : MonoBehaviour
         txtIP.text = Utility.Convert.Chip(Singleton<GameManager>.Instance.userInfo.money);
         // The code is regenerated after every OK press, whether or not validation passed, so each
         // attempt needs the newly shown code.
-        btnOk.onClick.AddListener(() => { OnclikOk();RefreshCapChar(); });
+        btnOk.onClick.AddListener(() => { OnClickOk();RefreshCapChar(); });
         btnRefresh.onClick.AddListener(() => { RefreshCapChar(); });
         inputAmoutMoney.onValueChange.AddListener(OnValueInputChange);
 
@@ -95,7 +95,7 @@ public class ExchangeIpToUser : MonoBehaviour
         }
     }
 
-    void OnClosePupUp()
+    void OnClosePopUp()
     {
         UIManager.Instance.closeWindow(UIName.UI_EXCHANGE_IP_TO_XU, true);
     }
@@ -103,7 +103,7 @@ public class ExchangeIpToUser : MonoBehaviour
     /// <summary>
     /// Checks run in order. The first failure shows its message and stops.
     /// </summary>
-    void OnclikOk()
+    void OnClickOk()
     {
         if (string.IsNullOrEmpty(inputUsername.text))
         {

@@ -48,7 +48,7 @@ public class ExchangeIpToXu : MonoBehaviour
         sldMoney.transform.parent.GetComponent<Text>().text = Utility.Convert.ChipToK(lstMucDoi[0]);
         // First tier is preselected, so OK without moving the slider sends 10000.
         moneySelect = lstMucDoi[0];
-        btnOk.onClick.AddListener(() => { OnclikOk(); });
+        btnOk.onClick.AddListener(() => { OnClickOk(); });
         sldMoney.onValueChanged.AddListener(OnSliderChange);
 
         inputIP.onValueChange.AddListener(OnValueInputChange);
@@ -71,7 +71,7 @@ public class ExchangeIpToXu : MonoBehaviour
         // Example: rate 0.5 shows 10000 * 0.5 = 5000 XU. The product is a float.
         outputXu.GetComponentInChildren<Text>().text = Utility.Convert.ChipToK(lstMucDoi[0] * rate);
     }
-    void OnClosePupUp()
+    void OnClosePopUp()
     {
         UIManager.Instance.closeWindow(UIName.UI_EXCHANGE_IP_TO_XU, true);
     }
@@ -89,7 +89,7 @@ public class ExchangeIpToXu : MonoBehaviour
         sldMoney.transform.parent.GetComponent<Text>().text = Utility.Convert.ChipToK(moneySelect); 
     }
     
-    void OnclikOk()
+    void OnClickOk()
     {
         // Only the IP amount is sent; the rate is not.
         Gate.instance.sendNotification(ServletRequestFee.EXCHANGE_XU, moneySelect);

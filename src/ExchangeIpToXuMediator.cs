@@ -42,7 +42,7 @@ public class ExchangeIpToXuMediator : ViewMediator
                     break;
 
                 case ServletRequestFee.EXCHANGE_XU:
-                    // The body is the boxed long moneySelect from OnclikOk, so the cast needs
+                    // The body is the boxed long moneySelect from OnClickOk, so the cast needs
                     // exactly long.
                     ExchangeIpToXuManager.Instance.SendExchangeIpToXu((long)notification.body);
                     break;

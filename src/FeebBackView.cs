@@ -2,14 +2,14 @@ using Commons;
 using UnityEngine;
 
 /// <summary>
-/// Applies Utility.ChangeFrontInObject when it wakes and has no other behaviour.
+/// Applies Utility.ChangeFontInObject when it wakes and has no other behaviour.
 /// </summary>
 public class FeebBackView : MonoBehaviour 
 {
 	#region BUILD_IN_FUNCTION
 	void Awake() 
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 	}
 
 	// Use this for initialization

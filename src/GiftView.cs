@@ -43,7 +43,7 @@ public class GiftView : PopupBase
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(this.gameObject);
+        Utility.ChangeFontInObject(this.gameObject);
         MVC.entrance.gate.Gate.instance.registerMediator(new GiftMediator(this, 29u));
     }
 

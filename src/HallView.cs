@@ -40,7 +40,7 @@ public class HallView : MonoBehaviour
 
     public UserInfoView userInfo;
     public Banner banner;
-    private bool isHideMenu = false;
+    private bool isMenuShown = false;
 
     public Sprite oldBackground;
     public Image imgNameGame;
@@ -61,7 +61,7 @@ public class HallView : MonoBehaviour
                 "cdnc21cn18html130614nt01160704ctqtbbttcmphix031508wdsk1905hi02he231209";
         }
 
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         MVC.entrance.gate.Gate.instance.registerMediator(new HallMediator(this, MEDIATOR_ID));
 
         if (GameManager.Instance.lstMiniGame.Count == 0)
@@ -289,7 +289,7 @@ public class HallView : MonoBehaviour
 
     public void ShowHideButton()
     {
-        if (isHideMenu)
+        if (isMenuShown)
             HideDragMenu();
         else
             ShowDragMenu();
@@ -451,7 +451,7 @@ public class HallView : MonoBehaviour
     {
         iTween.ScaleTo(menuHide, iTween.Hash("y", 1, "time", 1));
         iTween.MoveTo(btnShowHideMenu.gameObject, iTween.Hash("y", -181, "time", 1, "islocal", true));
-        isHideMenu = true;
+        isMenuShown = true;
         btnShowHideMenu.transform.eulerAngles = new Vector3(0, 0, -180);
     }
 
@@ -459,7 +459,7 @@ public class HallView : MonoBehaviour
     {
         iTween.ScaleTo(menuHide, iTween.Hash("y", 0, "time", 1));
         iTween.MoveTo(btnShowHideMenu.gameObject, iTween.Hash("y", -1, "time", 1, "islocal", true));
-        isHideMenu = false;
+        isMenuShown = false;
         btnShowHideMenu.transform.eulerAngles = new Vector3(0, 0, 0);
     }
 

@@ -9,14 +9,14 @@ public class HelpItem : MonoBehaviour
 {
 	#region MEMBER
 	public HelpView view;
-	private HelpModel helpMode;
+	private HelpModel helpModel;
 	public Text txtSubject;
 	#endregion //MEMBER
 	
 	#region BUILD_IN_FUNCTION
 	void Awake() 
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 	}
 
 	// Use this for initialization
@@ -37,12 +37,12 @@ public class HelpItem : MonoBehaviour
 
 	public void ShowHelpDetail()
 	{
-		view.ShowDetailHelp(helpMode.content);
+		view.ShowDetailHelp(helpModel.content);
 	}
 
 	public void SetData(HelpModel model)
 	{
-		helpMode = model;
+		helpModel = model;
 		txtSubject.text = model.subject.ToUpper();
 	}
 	#endregion //LOAD_DATA_FUNCTION

@@ -47,7 +47,7 @@ public class HelpView : PopupBase
 	#region BUILD_IN_FUNCTION
 	void Awake() 
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 		Gate.instance.registerMediator (new HelpMediator (this));
 	}
 
@@ -137,13 +137,13 @@ public class HelpView : PopupBase
 		form.AddField("content", inputConten.text);
 		form.AddField("accesstoken", Singleton<GameManager>.Instance.userInfo.accessToken);
 
-		// OnAuthentication closes this overlay on every outcome.
+		// OnSendFeedbackResponse closes this overlay on every outcome.
 		UIManager.Instance.showWaitting(string.Empty);
 		
-		ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_SEND_FIELDBACK, form, OnAuthentication);
+		ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_SEND_FIELDBACK, form, OnSendFeedbackResponse);
 	}
 
-	private void OnAuthentication(bool isDone, WWW response, IDictionary json)
+	private void OnSendFeedbackResponse(bool isDone, WWW response, IDictionary json)
 	{
 		UIManager.Instance.closeWaitting();
 		if (isDone)
@@ -198,11 +198,11 @@ public class HelpView : PopupBase
 			{
 				for(int i = 0; i< arrayList.Count; i++)
 				{
-					var feild = (Hashtable)arrayList[i];
+					var entry = (Hashtable)arrayList[i];
 					var model  = new HelpModel();
-					model.help_id = feild["help_id"].ToString();
-					model.subject = feild["subject"].ToString();
-					model.content = feild["content"].ToString();
+					model.help_id = entry["help_id"].ToString();
+					model.subject = entry["subject"].ToString();
+					model.content = entry["content"].ToString();
 					
 					GameObject obj= Instantiate(helpItemPrefab);
 					if (i%2 == 0)

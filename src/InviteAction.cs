@@ -5,13 +5,13 @@ using Sfs2X;
 /// </summary>
 public class InviteAction: ActionBase {
 
-	public InviteAction(string[] _userName){
+	public InviteAction(string[] _userNames){
 		command = 13;
 		// Game and room ids are captured at construction. GameManager.room must be set at that
 		// point, or reading its Id throws.
 		gameId = Singleton<GameManager>.Instance.hallScenceSelect.gameId;
 		roomId = Singleton<GameManager>.Instance.room.Id;
-		invitedUsers = _userName;
+		invitedUsers = _userNames;
 	}
 	/// <summary>
 	/// Gets or sets the name of the user.

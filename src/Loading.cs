@@ -16,7 +16,7 @@ public class Loading : Singleton<Loading>
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         DontDestroyOnLoad(this);
     }
 

@@ -34,7 +34,7 @@ public class LobbyCreateView : PopupBase
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         MVC.entrance.gate.Gate.instance.registerMediator(new LobbyCreateMediator(this));
         // Sent after registering the mediator, so the SHOW_LOBBY_CREATE reply has a listener.
         // ShowData can therefore run before Start.
@@ -56,7 +56,7 @@ public class LobbyCreateView : PopupBase
         sliderBet.onValueChanged.AddListener(OnSliderChange);
     }
 
-    void AddValueDropDow(int maxUser)
+    void AddValueDropDown(int maxUser)
     {
         drdMaxUser.options.Clear();
         // Options are player counts 2..maxUser, so option index i means i+2 players. OnCreateRoom
@@ -88,7 +88,7 @@ public class LobbyCreateView : PopupBase
         sliderBet.maxValue = _lstBet.Length - 1;
         sliderBet.value = 0;
 
-        AddValueDropDow(_maxUser);
+        AddValueDropDown(_maxUser);
 
         // The play-mode toggle group is shown only for Maubinh_Col. Its active state later decides
         // which mode byte OnCreateRoom sends.
@@ -108,14 +108,14 @@ public class LobbyCreateView : PopupBase
     {
         if (txtBet.text != null)
         {
-            string name;
+            string roomName;
             if(string.IsNullOrEmpty(txtName.text))
             {
-                name = "test" + DateTime.Now.ToString("ddMMyyyyHHmmss");
+                roomName = "test" + DateTime.Now.ToString("ddMMyyyyHHmmss");
             }
             else
             {
-                name = txtName.text;
+                roomName = txtName.text;
             }
             
             
@@ -129,7 +129,7 @@ public class LobbyCreateView : PopupBase
                 // Payload order: game id, room name, password, stake, player count, mode byte.
                 Gate.instance.sendNotification(PlayerModel.SEND_CREATE_ROOM,
                    new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId,
-                               name ,
+                               roomName ,
                                txtPass.text,
                                lstBet[(int)sliderBet.value],
                                drdMaxUser.value + 2,
@@ -140,7 +140,7 @@ public class LobbyCreateView : PopupBase
             {
                 Gate.instance.sendNotification(PlayerModel.SEND_CREATE_ROOM,
                    new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId,
-                               name ,
+                               roomName ,
                                txtPass.text,
                                lstBet[(int)sliderBet.value],
                                drdMaxUser.value + 2,

@@ -176,9 +176,9 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
 
     public void OnLoginRealtime()
     {
-        Dictionary<string, object> accessToken = new Dictionary<string, object>();
-        accessToken.Add("accessToken", Singleton<GameManager>.Instance.userInfo.accessToken);
-        NetworkEngine.SendMessage(new LoginRequest(Singleton<GameManager>.Instance.userInfo.username, string.Empty, string.Empty, Utility.Convert.ToSFSObject(accessToken)));
+        Dictionary<string, object> loginParams = new Dictionary<string, object>();
+        loginParams.Add("accessToken", Singleton<GameManager>.Instance.userInfo.accessToken);
+        NetworkEngine.SendMessage(new LoginRequest(Singleton<GameManager>.Instance.userInfo.username, string.Empty, string.Empty, Utility.Convert.ToSFSObject(loginParams)));
         Utility.ShowDebugLog("Calling login realtime........");
         Utility.ShowDebugLog("Is connect:" + NetworkEngine.IsConnect);
     }
@@ -217,7 +217,7 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
         send.AddField("custom", JSON.JsonEncode(this.hash));
         SaveLoginCache(username, password, "normal");
         this.passRegister = password;
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_REGISTER, send, OnRegisterSuccsess);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_REGISTER, send, OnRegisterResponse);
     }
 
     bool CheckDeviceId()
@@ -243,7 +243,7 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
     /// <param name="isDone">Is Done</param> 
     /// <param name="response">Response</param>
     /// <param name="json">Response Data</param>
-    void OnRegisterSuccsess(bool isDone, WWW response, IDictionary json)
+    void OnRegisterResponse(bool isDone, WWW response, IDictionary json)
     {
         if (isDone)
         {

@@ -30,9 +30,9 @@ public class LoginView : MonoBehaviour
     public Image effect1;
     public Image effect2;
     public Image effect3;
-    private float maxwidth;
-    private float count;
-    private float maxheigh;
+    private float maxWidth;
+    private float currentWidth;
+    private float maxHeight;
     public Button btnLoginFaceIOS;
 
     public Image imgVongXoay;
@@ -45,7 +45,7 @@ public class LoginView : MonoBehaviour
     void Awake()
     {
         Singleton<GameManager>.Instance.lstEF = string.Empty;
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         Singleton<GameManager>.Instance.hallRooms.Clear();
         Singleton<GameManager>.Instance.currentRoom = ManagerSingleton<LoginManager>.Instance;
         Gate.instance.registerMediator(new LoginMediator(this, InstanceNotification.LOGIN_REGISTER_ID));
@@ -125,8 +125,8 @@ public class LoginView : MonoBehaviour
             lblHotline.text = "Hotline: " + Singleton<GameManager>.Instance.contact.mobile;
         }
 
-        count = maxwidth = effect1.rectTransform.rect.width;
-        maxheigh = effect1.rectTransform.rect.height;
+        currentWidth = maxWidth = effect1.rectTransform.rect.width;
+        maxHeight = effect1.rectTransform.rect.height;
 
       
     }
@@ -209,24 +209,24 @@ public class LoginView : MonoBehaviour
         }
 
 
-        count += Time.timeScale * rate;
-        effect1.rectTransform.sizeDelta = new Vector2(count, maxheigh);
-        effect3.rectTransform.sizeDelta = new Vector2(count, maxheigh);
-        if (count <= 0)
+        currentWidth += Time.timeScale * rate;
+        effect1.rectTransform.sizeDelta = new Vector2(currentWidth, maxHeight);
+        effect3.rectTransform.sizeDelta = new Vector2(currentWidth, maxHeight);
+        if (currentWidth <= 0)
         {
             rate *= -1;
-            count = 0;
+            currentWidth = 0;
         }
 
-        if (count > maxwidth)
+        if (currentWidth > maxWidth)
         {
             rate *= -1;
-            count = maxwidth;
+            currentWidth = maxWidth;
         }
 
-        if (count % 50 == 0)
+        if (currentWidth % 50 == 0)
             effect2.gameObject.SetActive(true);
-        if (count % 21 == 0)
+        if (currentWidth % 21 == 0)
             effect2.gameObject.SetActive(false);
     }
 

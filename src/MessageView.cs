@@ -41,7 +41,7 @@ public class MessageView : PopupBase {
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         // Registered under id 21, the same id OnDestroy removes, so the two must be changed
         // together.
         Gate.instance.registerMediator(new MessageMediator(this, 21u));
@@ -161,7 +161,7 @@ public class MessageView : PopupBase {
         // Checks stop at the first failure, so only one warning shows. The self-send check is an
         // exact, case-sensitive comparison. The payload order is sender, recipient, subject,
         // content.
-        string[] parsm = new string[4];
+        string[] messageParams = new string[4];
         if (string.IsNullOrEmpty(input_to_user.text))
         {
             UIManager.Instance.ShowMessage("Hãy nhập tên người nhận!");
@@ -178,12 +178,12 @@ public class MessageView : PopupBase {
             return;
          }
 
-        parsm[0] = Singleton<GameManager>.Instance.userInfo.username;
-        parsm[1] = input_to_user.text;
-        parsm[2] = input_subject.text;
-        parsm[3] = input_content.text;
+        messageParams[0] = Singleton<GameManager>.Instance.userInfo.username;
+        messageParams[1] = input_to_user.text;
+        messageParams[2] = input_subject.text;
+        messageParams[3] = input_content.text;
 
-        Gate.instance.sendNotification(MessageMediator.SEND_MESSAGE, parsm);
+        Gate.instance.sendNotification(MessageMediator.SEND_MESSAGE, messageParams);
     }
 
     /// <summary>
@@ -261,10 +261,10 @@ public class MessageView : PopupBase {
 
     /// <summary>
     /// Builds one row per hashtable. created_time, msgid and subject are required, while to, from
-    /// and isRead are optional. Hashtable.Add throws on a msgid already in has, which leaves the
+    /// and isRead are optional. Hashtable.Add throws on a msgid already in items, which leaves the
     /// remaining rows unbuilt.
     /// </summary>
-    void addMessageItem(ArrayList messages, bool isOnMessage, GameObject allMessage, Hashtable has, bool isNew)
+    void addMessageItem(ArrayList messages, bool isOnMessage, GameObject allMessage, Hashtable items, bool isNew)
     {
         foreach (Hashtable item in messages)
         {
@@ -298,7 +298,7 @@ public class MessageView : PopupBase {
             // SetParent keeps world scale by default, so local scale is reset to 1 under a scaled
             // canvas.
             newMessageItem.transform.localScale = new Vector3(1, 1, 1);
-            has.Add(messageModel.msgid, messageItemScript);
+            items.Add(messageModel.msgid, messageItemScript);
         }
     }
 

@@ -39,7 +39,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 	private TopTaiXiuView topView;
 	void Awake()
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 		// The view lives across scene loads. The room is left and the mediator removed only when
 		// it is destroyed.
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -114,7 +114,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 	{
 		// Destroy only takes effect at the end of the frame, so childCount stays fixed while this
 		// loop runs. The old chip buttons are still there during the frame the new ones are added.
-		DestroyAllChirent(gridBtnMoney.gameObject);
+		DestroyAllChildren(gridBtnMoney.gameObject);
 		if (currency.Equals("IP"))
 		{
 			currency = "XU";
@@ -172,7 +172,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 		ShowInforWhenMoveMoney();
 	}
 
-	private void DestroyAllChirent(GameObject obj)
+	private void DestroyAllChildren(GameObject obj)
 	{
 		for (int i = 0; i < obj.transform.childCount; i++)
 		{
@@ -291,7 +291,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 		}
 	}
 
-	IEnumerator ShowEfectResult(byte number, long moneyExchange, long moneyExchangeXu)
+	IEnumerator ShowEfectResult(byte potWin, long moneyExchange, long moneyExchangeXu)
 	{
 		txtMoneyExchange.gameObject.SetActive(true);
 		string lblShowFinish = string.Empty;
@@ -308,7 +308,7 @@ public class MiniGameTaiXiuView : MonoBehaviour
 		iTween.MoveTo(txtMoneyExchange.gameObject, iTween.Hash("y", 150f, "time", 1f, "islocal", true));
 
 		GameObject obj = imgXiu.gameObject;
-		if (number == 0)
+		if (potWin == 0)
 		{
 			obj = imgTai.gameObject;
 		}
@@ -490,17 +490,17 @@ public class MiniGameTaiXiuView : MonoBehaviour
 			}
 		}
 	}
-	public void SetValueButtonMoney(BettingValue lstMoney)
+	public void SetValueButtonMoney(BettingValue bettingValue)
 	{
 		// An empty list from the server keeps the previous values. Only IP buttons are built here,
 		// the same as the initial currency.
-		if (lstMoney.IP.Length > 0)
+		if (bettingValue.IP.Length > 0)
 		{
-			bettingIP = lstMoney.IP;
+			bettingIP = bettingValue.IP;
 		}
-		if (lstMoney.XU.Length > 0)
+		if (bettingValue.XU.Length > 0)
 		{
-			bettingXu = lstMoney.XU;
+			bettingXu = bettingValue.XU;
 		}
 		int j = 0;
 		for (int i = 0; i < bettingIP.Length; i++)

@@ -2,7 +2,7 @@ using Sfs2X.Entities.Data;
 using Sfs2X;
 public class PlayerBetXocDia :ActionBase {
 
-    public PlayerBetXocDia(long _money ,byte _port)
+    public PlayerBetXocDia(long _money ,byte _pot)
     {
         command = ECommand.BOARD;
         action = 1;
@@ -10,7 +10,7 @@ public class PlayerBetXocDia :ActionBase {
         // and pot.
         userName=Singleton<GameManager>.Instance.userInfo.username;
         money = _money;
-        this.pot = _port;
+        this.pot = _pot;
     }
 
     public string userName

@@ -11,12 +11,12 @@ public abstract class PopupBase : MonoBehaviour
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
     }
 
     public virtual void Start()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         foreach (var item in btnClose)
         {
             item.onClick.AddListener(() =>

@@ -17,7 +17,7 @@ public class RechargeIAPView : PopupBase
     // Use this for initialization
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
         // Registered under id 20, which OnDestroy removes.
         Gate.instance.registerMediator(new RechargeIAPMediator(this, 20u));
     }

@@ -15,7 +15,7 @@ public class RegisterView : MonoBehaviour
 
     void Awake()
     {
-        Utility.ChangeFrontInObject(gameObject);
+        Utility.ChangeFontInObject(gameObject);
     }
 
     void OnEnable()

@@ -35,7 +35,7 @@ public class RunningMessageView : MonoBehaviour
 	#region BUILD_IN_FUNCTION
 	void Awake() 
 	{
-		Utility.ChangeFrontInObject(gameObject);
+		Utility.ChangeFontInObject(gameObject);
 		Gate.instance.registerMediator (new RunningMessageMediator (this));
 	}
 	// Use this for initialization

@@ -103,13 +103,13 @@ public class TopView : PopupBase
     {
         Hashtable data = new Hashtable();
         if (lstGrid[2].childCount <= 0)
-            ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_GET_TOP_LEVEL_WEEK, null, CheckWidthdraw, new object[] { data });
+            ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_GET_TOP_LEVEL_WEEK, null, CheckLevelWeek, new object[] { data });
     }
 
     /// <summary>
     /// Fills the weekly grid (index 2) from the URL_GET_TOP_LEVEL_WEEK reply.
     /// </summary>
-    public void CheckWidthdraw(bool isDone, WWW response, System.Collections.IDictionary json)
+    public void CheckLevelWeek(bool isDone, WWW response, System.Collections.IDictionary json)
     {
         if (isDone)
         {

@@ -20,7 +20,7 @@ public static class Utility
     /// </summary>
     public static Font font = new Font("Game");
 
-    public static void ChangeFrontInObject(GameObject obj)
+    public static void ChangeFontInObject(GameObject obj)
     {
         foreach (Text text in obj.GetComponentsInChildren<Text>(true))
         {
