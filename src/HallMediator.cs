@@ -16,7 +16,7 @@ public class HallMediator : ViewMediator
     public const uint RESPONSE_BANNER = 283;
     private const uint NOTIFY_SHOW_EXIT_GAME = 6;
     private const uint NOTIFY_GET_HALL_BANNER = 22;
-    private const uint NOTIFY_MAIL_CLOSED = 270;
+    public const uint NOTIFY_MAIL_CLOSED = 270;
 
     public HallMediator(HallView view, uint id = 2) : base(id, view)
     {

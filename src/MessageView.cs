@@ -107,7 +107,7 @@ public class MessageView : PopupBase {
         {
             PlayerPrefs.SetString(Fields.Cache.ONGOING_MESSAGE + Singleton<GameManager>.Instance.userInfo.username, JSON.JsonEncode(arrOnMessage));
         }
-        Gate.instance.sendNotification(270u);
+        Gate.instance.sendNotification(HallMediator.NOTIFY_MAIL_CLOSED);
         Gate.instance.removeMediator(21u);
         ManagerSingleton<EventDispatcher>.Instance.EventDialogConfirm -= OnDeleteConfirmMessage;
     }

@@ -15,7 +15,7 @@ using UnityEngine;
 public class ProfileMediator : ViewMediator
 {
     public const uint SELECT_AVATAR = 212;
-    private const uint CHANGE_AVATAR = 215;
+    public const uint CHANGE_AVATAR = 215;
     private const int AVATAR_TAB = 1;
 
     private AvatarItem selected;

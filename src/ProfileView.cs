@@ -212,7 +212,7 @@ public  class ProfileView : UITab
         // 215 and shows the waiting indicator.
         if (type == eDialogSureType.eThayAvatar)
         {
-            MVC.entrance.gate.Gate.instance.sendNotification(215u);
+            MVC.entrance.gate.Gate.instance.sendNotification(ProfileMediator.CHANGE_AVATAR);
             UIManager.Instance.showWaitting();
         }
     }

@@ -5,19 +5,19 @@ public class TestModeRequest : RequestBase {
 
 	/// <summary>
 	/// This is not an ActionBase, so command and action are declared here to produce the same keys.
-	/// hand must not be null, and an empty array sends an empty "handsOrdered".
+	/// hands must not be null, and an empty array sends an empty "handsOrdered".
 	/// </summary>
-	public TestModeRequest(HandOrderCard[] hand){
+	public TestModeRequest(HandOrderCard[] hands){
 		command = ECommand.BOARD;
 		action = 2;
 
 		// Each hand becomes an object holding "userName" and "cards". HandOrderCard itself is
 		// never serialized by reflection.
 		SFSArray arrObject = new SFSArray ();
-		foreach (HandOrderCard o in hand) {
+		foreach (HandOrderCard hand in hands) {
 			SFSObject dataObject = new SFSObject ();
-			dataObject.PutUtfString ("userName", o.username);
-			dataObject.PutUtfString ("cards", o.cards);
+			dataObject.PutUtfString ("userName", hand.username);
+			dataObject.PutUtfString ("cards", hand.cards);
 			arrObject.AddSFSObject (dataObject);
 		}
 		handsOrdered = arrObject;
