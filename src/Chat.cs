@@ -43,7 +43,7 @@ public class ChatView : MonoBehaviour
     {
         Utility.ChangeFontInObject(gameObject);
 
-        MVC.entrance.gate.Gate.instance.registerMediator(new ChatMediator(this));
+        Gate.instance.registerMediator(new ChatMediator(this));
     }
 
     void Start()
@@ -62,7 +62,7 @@ public class ChatView : MonoBehaviour
 
     void OnDestroy()
     {
-        MVC.entrance.gate.Gate.instance.removeMediator(ChatMediator.NAME_MEDIATOR);
+        Gate.instance.removeMediator(ChatMediator.NAME_MEDIATOR);
     }
 
     public void Close()

@@ -41,11 +41,11 @@ public class ExchangeIpToUser : MonoBehaviour
 
     void Awake()
     {
-        MVC.entrance.gate.Gate.instance.registerMediator(new ExchangeIpToUserMediator(this));
+        Gate.instance.registerMediator(new ExchangeIpToUserMediator(this));
     }
     void OnDestroy()
     {
-        MVC.entrance.gate.Gate.instance.removeMediator(38);
+        Gate.instance.removeMediator(38);
     }
 
     void Start()

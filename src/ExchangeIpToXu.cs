@@ -32,11 +32,11 @@ public class ExchangeIpToXu : MonoBehaviour
 
     void Awake()
     {
-        MVC.entrance.gate.Gate.instance.registerMediator(new ExchangeIpToXuMediator(this));
+        Gate.instance.registerMediator(new ExchangeIpToXuMediator(this));
     }
     void OnDestroy()
     {
-        MVC.entrance.gate.Gate.instance.removeMediator(37);
+        Gate.instance.removeMediator(37);
     }
 
     void Start()

@@ -35,7 +35,7 @@ public class LobbyCreateView : PopupBase
     void Awake()
     {
         Utility.ChangeFontInObject(gameObject);
-        MVC.entrance.gate.Gate.instance.registerMediator(new LobbyCreateMediator(this));
+        Gate.instance.registerMediator(new LobbyCreateMediator(this));
         // Sent after registering the mediator, so the SHOW_LOBBY_CREATE reply has a listener.
         // ShowData can therefore run before Start.
         Gate.instance.sendNotification(LobbyMediator.GET_LOBBY_DATA);        
@@ -44,7 +44,7 @@ public class LobbyCreateView : PopupBase
     public override void OnDestroy()
     {
         base.OnDestroy();
-        MVC.entrance.gate.Gate.instance.removeMediator(31);
+        Gate.instance.removeMediator(31);
     }
 
     void Start()
