@@ -50,9 +50,10 @@ public class LoginManager: ManagerSingleton<LoginManager>, IDisposable, IRoom
 
     public void LoginCache()
     {
-        if (!string.IsNullOrEmpty(PlayerPrefs.GetString(Cache.SAVE_USERNAME)) && !string.IsNullOrEmpty(Utility.Convert.Decrypt(PlayerPrefs.GetString(Cache.SAVE_PASSWORD))) && PlayerPrefs.GetString(Cache.SAVE_LOGIN_TYPE, string.Empty) == "normal")
+        string password = Utility.Convert.Decrypt(PlayerPrefs.GetString(Cache.SAVE_PASSWORD));
+        if (!string.IsNullOrEmpty(PlayerPrefs.GetString(Cache.SAVE_USERNAME)) && !string.IsNullOrEmpty(password) && PlayerPrefs.GetString(Cache.SAVE_LOGIN_TYPE, string.Empty) == "normal")
         {
-            this.OnLoginHttp(PlayerPrefs.GetString(Cache.SAVE_USERNAME), Utility.Convert.Decrypt(PlayerPrefs.GetString(Cache.SAVE_PASSWORD)));
+            this.OnLoginHttp(PlayerPrefs.GetString(Cache.SAVE_USERNAME), password);
         }
 
         //Login google

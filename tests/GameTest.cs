@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
@@ -91,9 +90,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Runs the steps while the stand-in servers hold their replies.</summary>
     protected void Stalled(Action steps)
     {
-        Monitor.Enter(Server.Store.Lock);
-        try { steps(); }
-        finally { Monitor.Exit(Server.Store.Lock); }
+        lock (Server.Store.Lock) steps();
     }
 
     /// <summary>Starts the game and logs in through the login screen until the hall shows.</summary>
